@@ -1,0 +1,196 @@
+using Systems.SaveSystem.DataTypes;
+using System.IO;
+using UnityEngine;
+using Systems.CoreSystem.GameManagers;
+
+namespace Systems.SaveSystem
+{
+    /// <summary>
+    /// Owns the meta index file and the active slot's save file under persistentDataPath. Awake
+    /// must run before any load or save, since it creates or reads the meta data that gives the
+    /// active slot index.
+    /// </summary>
+    public class SaveManager : MonoBehaviour
+    {
+        [SerializeField] private float savePeriod = 30;
+
+        [SerializeField] private bool autoSave;
+        [SerializeField] private MetaData metaData;
+        [SerializeField] private SaveData activeSave;
+
+        private int saveIndex;
+
+        private float saveTime;
+        /// <summary>
+        /// Seconds since the last meta write. Every save path ends in SaveMetaData, which resets
+        /// saveTime, so auto-save is measured from any save, not only from the last auto-save.
+        /// </summary>
+        private float timeSinceSave => Time.time - saveTime;
+
+        private const string MetaFilePrefix = "/Meta_Data";
+        private string metaFilePath => Application.persistentDataPath + MetaFilePrefix + FileExtension;
+
+        public const string SaveFilePrefix = "/Save_Data";
+        public const string FileExtension = ".json";
+        public const string SaveDirectoryName = "/Save_Files";
+        private string saveDirectoryPath => Application.persistentDataPath + SaveDirectoryName;
+        /// <summary>
+        /// Slot file path, e.g. index 2 gives
+        /// "&lt;persistentDataPath&gt;/Save_Files/Save_Data2.json". It reads saveIndex, which Awake
+        /// sets only when the meta file already exists.
+        /// </summary>
+        private string saveFilePath => saveDirectoryPath + SaveFilePrefix + saveIndex + FileExtension;
+
+        private void Awake()
+        {
+            if (!File.Exists(metaFilePath))
+            {
+                // The handle from File.Create is closed at once, so the WriteAllText in
+                // SaveMetaData can open the file.
+                File.Create(metaFilePath).Close();
+                Debug.Log("Creating Meta File At: " + metaFilePath);
+                metaData = new MetaData(Application.version);
+                SaveMetaData();
+            }
+            else
+            {
+                metaData = LoadMetaData();
+                // saveIndex is taken from the meta file only here; SetActiveIndex changes the meta
+                // data but leaves this field as it is.
+                saveIndex = metaData.GetSaveIndex();
+            }
+
+            // An empty version, or a differing second dot-separated part of the version (e.g.
+            // "1.3.0" against "1.4.2"), wipes the save data. Either version string needs at least
+            // one '.' or Split(...)[1] throws.
+            if (metaData.GetVersion() == "") ResetMetaData();
+            else if (metaData.GetVersion().Split('.')[1] != Application.version.Split('.')[1])
+            {
+                ResetMetaData();
+            }
+        }
+
+        private void Update()
+        {
+            if (GameManager.GetGameManager() == null) return;
+            UpdateAutoSave();
+        }
+
+        private void UpdateAutoSave()
+        {
+            // Fires every frame once the period has passed, until a save resets saveTime; it
+            // relies on GameManager.Save ending in a write here.
+            if (timeSinceSave > savePeriod && autoSave)
+            {
+                Debug.Log("Auto Save ...");
+                GameManager.GetGameManager().Save();
+            }
+        }
+
+        private void ResetMetaData()
+        {
+            Debug.LogWarning("Version Mismatch Between Current Build version " + Application.version + " and Save Data Version " + metaData.GetVersion());
+            Debug.Log("Deleting Save Data...");
+            // Only the file of the current saveIndex is deleted; files of other slots stay on
+            // disk.
+            File.Delete(saveFilePath);
+            File.Delete(metaFilePath);
+            File.Create(metaFilePath).Close();
+            Debug.Log("Creating Meta File At: " + metaFilePath);
+            metaData = new MetaData(Application.version);
+            SaveMetaData();
+        }
+
+        private MetaData LoadMetaData()
+        {
+            string readAllText = File.ReadAllText(metaFilePath);
+            // An empty meta file gives null, and Awake then calls GetVersion on it.
+            if (readAllText.Length == 0) return null;
+
+            return JsonUtility.FromJson<MetaData>(readAllText);
+        }
+
+        public void LoadActiveSaveData()
+        {
+            if (!Directory.Exists(saveDirectoryPath))
+            {
+                Debug.Log("Creating Save File Directory At: " + saveDirectoryPath);
+                Directory.CreateDirectory(saveDirectoryPath);
+            }
+
+            if (!File.Exists(saveFilePath))
+            {
+                Debug.Log("Creating Save File At: " + saveFilePath);
+                File.Create(saveFilePath).Close();
+
+                activeSave = new SaveData(this);
+                SaveActiveSaveData();
+            }
+            else
+            {
+                string readAllText = File.ReadAllText(saveFilePath);
+                // An empty save file leaves activeSave as it was, so the previous slot's data
+                // stays active.
+                if(readAllText.Length == 0) return;
+                SaveData saveData = JsonUtility.FromJson<SaveData>(readAllText);
+
+                activeSave = saveData;
+            }
+        }
+
+        public void SaveMetaData()
+        {
+            saveTime = Time.time;
+            string json = JsonUtility.ToJson(metaData);
+            File.WriteAllText(metaFilePath, json);
+        }
+
+        public void SetActiveIndex(int index)
+        {
+            metaData.SetSaveIndex(index);
+            SaveMetaData();
+        }
+
+        public void SaveActiveSaveData()
+        {
+            Debug.Log("Saving...");
+            saveTime = Time.time;
+            string json = JsonUtility.ToJson(activeSave);
+            File.WriteAllText(saveFilePath, json);
+            
+            // The slot summary is written through the meta data's own activeSaveIndex, which
+            // SetActiveIndex sets.
+            metaData.UpdateActiveSlotData(activeSave);
+            SaveMetaData();
+        }
+
+        public void DeleteFromIndex(int removeIndex)
+        {
+            // Builds the same path shape as saveFilePath, but for any slot index.
+            string path = saveDirectoryPath + "/Save_Data" + removeIndex + ".json";
+
+            if (!File.Exists(path))
+            {
+                Debug.LogWarning("Attempting to remove file that does not exist");
+                return;
+            }
+
+            // The slot entry is reset before the file is deleted, so the meta file never lists
+            // data for a file that is gone.
+            metaData.RemoveSaveSlotData(removeIndex);
+            SaveMetaData();
+
+            File.Delete(path);
+        }
+
+        public SaveData GetActiveSaveData()
+        {
+            return activeSave;
+        }
+
+        public MetaData GetMetaData()
+        {
+            return metaData;
+        }
+    }
+}

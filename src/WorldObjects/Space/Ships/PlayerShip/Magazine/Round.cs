@@ -1,0 +1,45 @@
+using UnityEngine;
+
+namespace WorldObjects.Space.Ships.PlayerShip.Magazine
+{
+    [System.Serializable]
+    public class Round
+    {
+        /// <summary>
+        /// Rounds measure time with Time.time, so reloading pauses when timeScale is 0.
+        /// </summary>
+        float fireTime;
+        float reloadTime = 1;
+        float timeSinceFire {get{return Time.time - fireTime;}}
+        
+        public Round(float reloadTime)
+        {
+            // This reads the field's default of 1, not the constructor parameter, so a new round
+            // counts as fired one second ago and is ready once its reload time is 1 s or less.
+            this.fireTime = Time.time - this.reloadTime;
+        }
+
+        public bool Fire()
+        {
+            // Strictly greater than, so a round becomes ready just after its reload time has
+            // passed.
+            var ready = timeSinceFire > reloadTime;
+            if (ready)
+            {
+                fireTime = Time.time;
+            }
+
+            return ready;
+        }
+
+        public float ReloadPercent()
+        {
+            return Mathf.Clamp(timeSinceFire / reloadTime, 0f, 1f);
+        }
+
+        public void SetReloadTime(float _time)
+        {
+            reloadTime = _time;
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using UnityEngine.InputSystem;
+using UnityEngine;
+
+namespace WorldObjects.Surface.Player
+{
+    /// <summary>
+    /// Wires input actions to the physics component and physics events to the comment display, and
+    /// feeds animation state each frame.
+    /// </summary>
+    public class PlayerController : MonoBehaviour
+    {
+        private PlayerCommentDisplay comment;
+        private PlayerAnimator animator;
+        private PlayerPhysicsController physics;
+
+        private PlayerInput input;
+
+        private void Awake()
+        {
+            animator = gameObject.GetComponent<PlayerAnimator>();
+            comment = gameObject.GetComponent<PlayerCommentDisplay>();
+            input = gameObject.GetComponent<PlayerInput>();
+            physics = gameObject.GetComponent<PlayerPhysicsController>();
+
+            // These are subscribed in Awake but removed in OnDisable, so after a disable and
+            // re-enable the comments no longer follow sprint or lift events.
+            physics.OnSprint += comment.DisplaySprintComment;
+            physics.OnPlatformLift += comment.DisplayLiftComment;
+        }
+
+        private void OnEnable()
+        {
+            // Refreshes the action references, because OnEnable can run before PlayerInput's own
+            // Awake.
+            input.Awake();
+            // Move listens to both started and canceled. Physics reads the vector on started and
+            // zeroes it on canceled.
+            input.GetMoveAction().started += physics.Move;
+            input.GetMoveAction().canceled += physics.Move;
+            input.GetJumpAction().started += physics.Jump;
+            input.GetJumpAction().canceled += physics.CancelJump;
+        }
+
+        private void OnDisable()
+        {
+            input.GetMoveAction().started -= physics.Move;
+            input.GetMoveAction().canceled -= physics.Move;
+            input.GetJumpAction().started -= physics.Jump;
+            input.GetJumpAction().canceled -= physics.CancelJump;
+            physics.OnSprint -= comment.DisplaySprintComment;
+            physics.OnPlatformLift -= comment.DisplayLiftComment;
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+            animator.SetFields(physics.GetAnimationFields());
+        }
+    }
+}
