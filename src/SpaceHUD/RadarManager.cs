@@ -23,6 +23,10 @@ namespace SpaceHUD.RadarSystem
     {
         public enum SizeClass {SMALL, MEDIUM, LARGE}
 
+        public const string TellerString = "Teller";
+        public const string NobelString = "Nobel";
+        public const string EnemyString = "Enemy";
+
         [SerializeField] private float distance;
         [SerializeField] private float angle;
         [SerializeField] private string signature;

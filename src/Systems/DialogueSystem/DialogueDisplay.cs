@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Systems.CoreSystem.GameManagers;
 using UnityEngine.InputSystem;
 using System;
-using Systems.WorldObjects.Surface;
+using WorldObjects.Surface;
 
 namespace Systems.DialogueSystem
 {

@@ -60,7 +60,7 @@ namespace Systems.ItemSystem
 
         private IEnumerator UpdateValue(int oldValue, int increaseValue) //animates the displayed value change
         {
-            for (int value = oldValue; value < increaseValue; value++)
+            for (int value = oldValue; value < oldValue + increaseValue; value++)
             {
                 amountText.text = "x" + (value + 1);
                 yield return new WaitForSeconds(tickTime);

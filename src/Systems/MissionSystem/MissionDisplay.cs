@@ -45,9 +45,8 @@ namespace Systems.MissionSystem
                 descriptions[index].text = desc;
                 descriptions[index].color = oldColor;
                 
-                // Only the last text field is drawn white, not the last description, unless the
-                // description count equals the field count.
-                if (index + 1 == descriptions.Count)
+                // The newest description is drawn white.
+                if (index + 1 == selectedMission.GetDescriptions().Count)
                     descriptions[index].color = Color.white;
                 
                 index++;

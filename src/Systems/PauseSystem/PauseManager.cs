@@ -20,7 +20,7 @@ namespace Systems.PauseSystem
         private void OnEnable()
         {
             // Throws if no action named "Pause" exists in the project-wide actions.
-            pauseAction = InputSystem.actions.FindAction("Pause");
+            pauseAction = UnityEngine.InputSystem.InputSystem.actions.FindAction("Pause");
             pauseAction.performed += TogglePause;
         }
 

@@ -179,11 +179,11 @@ namespace Systems.CoreSystem.GameManagers
         }
 
         /// <summary>
-        /// Only SwipeToggle has a visual. Other tip IDs do nothing.
+        /// Only ARROW_KEY has a visual. Other tip IDs do nothing.
         /// </summary>
         public void ShowTip(TipID id, float delay = 0)
         {
-            if (id == TipID.SwipeToggle)
+            if (id == TipID.ARROW_KEY)
             {
                 StartCoroutine(ShowIcon(arrowKeyTip, delay));
             }

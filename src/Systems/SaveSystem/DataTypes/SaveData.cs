@@ -4,10 +4,11 @@ using System.Collections.Generic;
 using Systems.CoreSystem.GameManagers;
 using Systems.MissionSystem;
 using Systems.MissionSystem.Missions;
-using Tools;
+using static Tools;
 using UnityEngine;
 using UnityEngine.Rendering;
 using WorldObjects.Space.Ships;
+using PlayerShip = WorldObjects.Space.Ships.PlayerShip;
 
 namespace Systems.SaveSystem.DataTypes
 {

@@ -4,7 +4,6 @@ using Systems.SpaceHUDSystem.NotificationSystem;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UI.System.ObjectVisualization;
 using WorldObjects.Space.Ships.PlayerShip;
 
 namespace Systems.SpaceHUDSystem.RadarSystem

@@ -5,7 +5,6 @@ using Unity.VisualScripting;
 using UnityEngine;
 using UnityEngine.UI;
 using WorldObjects.Space.Ships;
-using UI.System.ObjectVisualization;
 
 namespace Systems.SpaceHUDSystem.ShipInfoSystem
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
-using Tools;
+using static Tools;
 
 namespace WorldObjects.Surface.Player
 {
@@ -86,7 +86,7 @@ namespace WorldObjects.Surface.Player
             // about 3 times in 11.
             if (Random.Range(0, 11) > 7)
                 return defaultLineBank.GetRandomItem();
-            if (location == "Sene Salavan_Main Street")
+            if (location == "Sen Salavan")
                 return salavanLineBank.GetRandomItem();
             return defaultLineBank.GetRandomItem();
         }

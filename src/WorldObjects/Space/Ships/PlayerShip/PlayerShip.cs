@@ -4,7 +4,6 @@ using Systems.CoreSystem.GameManagers.SpaceManager;
 using UnityEngine;
 using UnityEngine.InputSystem;
 
-using Tools = WorldObjects.Space.Physics.Tools;
 using WorldObjects.Surface.Player;
 using WorldObjects.Space.Ships.PlayerShip.Magazine;
 using WorldObjects.Interfaces;

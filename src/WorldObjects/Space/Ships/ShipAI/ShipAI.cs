@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Game;
 using WorldObjects.Interfaces;
 
 namespace WorldObjects.Space.Ships.ShipAI

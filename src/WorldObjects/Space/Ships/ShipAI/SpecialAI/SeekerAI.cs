@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game;
 using WorldObjects.Interfaces;
 
 namespace WorldObjects.Space.Ships.ShipAI.SpecialAI

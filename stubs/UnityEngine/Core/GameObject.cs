@@ -1,0 +1,238 @@
+// Stand-in for Unity's API (core objects): only the members the game's scripts call; not Unity's code.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool activeSelfValue = true;
+        internal bool prefabRoot;      // set by Engine.Prefab: this object and its children are a prefab
+        internal bool pending;         // made while a scene is built or a copy is made: no messages yet
+        internal bool destroying;
+        internal Engine.SceneData scene;
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name)
+        {
+            this.name = name;
+            CreateComponent(typeof(Transform));
+            Engine.Register(this);
+        }
+
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (Type type in components)
+            {
+                AddComponent(type);
+            }
+        }
+
+        public Transform transform { get; private set; }
+
+        public GameObject gameObject => this;
+
+        public string tag { get; set; } = "Untagged";
+
+        public int layer { get; set; }
+
+        public bool activeSelf => activeSelfValue;
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                Transform parent = transform.parent;
+                return activeSelfValue && (parent is null || parent.gameObject.activeInHierarchy);
+            }
+        }
+
+        internal bool IsPrefab
+        {
+            get
+            {
+                Transform t = transform;
+                while (t.parentTransform is not null)
+                {
+                    t = t.parentTransform;
+                }
+                return t.gameObject.prefabRoot;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            Engine.SetActive(this, value);
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return this.tag == tag;
+        }
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(Type type)
+        {
+            if (type == typeof(Transform))
+            {
+                return transform;
+            }
+            if (type == typeof(RectTransform))
+            {
+                if (!(transform is RectTransform))
+                {
+                    CreateComponent(typeof(RectTransform));
+                }
+                return transform;
+            }
+            Component c = CreateComponent(type);
+            if (c is MonoBehaviour behaviour)
+            {
+                Engine.Added(behaviour);
+            }
+            return c;
+        }
+
+        // Makes the component (its constructor sees this as its gameObject) without any message.
+        // A RectTransform takes the place of the plain Transform.
+        internal Component CreateComponent(Type type)
+        {
+            GameObject previous = Engine.constructingOwner;
+            Engine.constructingOwner = this;
+            Component c;
+            try
+            {
+                c = (Component)Activator.CreateInstance(type, true);
+            }
+            finally
+            {
+                Engine.constructingOwner = previous;
+            }
+            c.gameObject = this;
+            if (c is Transform t)
+            {
+                if (transform is not null)
+                {
+                    t.TakeOver(transform);
+                    components[0] = t;
+                }
+                else
+                {
+                    components.Insert(0, t);
+                }
+                transform = t;
+            }
+            else
+            {
+                components.Add(c);
+            }
+            return c;
+        }
+
+        public T GetComponent<T>()
+        {
+            foreach (Component c in components)
+            {
+                if (c is T found)
+                {
+                    return found;
+                }
+            }
+            return default;
+        }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in components)
+            {
+                if (type.IsInstanceOfType(c))
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public T[] GetComponents<T>()
+        {
+            List<T> found = new List<T>();
+            foreach (Component c in components)
+            {
+                if (c is T t)
+                {
+                    found.Add(t);
+                }
+            }
+            return found.ToArray();
+        }
+
+        // Self first, then children depth-first; inactive objects only when asked.
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            if (!includeInactive && !activeInHierarchy)
+            {
+                return default;
+            }
+            T own = GetComponent<T>();
+            if (own != null)
+            {
+                return own;
+            }
+            foreach (Transform child in transform.children)
+            {
+                T found = child.gameObject.GetComponentInChildren<T>(includeInactive);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return default;
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            List<T> found = new List<T>();
+            CollectInChildren(found, includeInactive);
+            return found.ToArray();
+        }
+
+        private void CollectInChildren<T>(List<T> found, bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy)
+            {
+                return;
+            }
+            found.AddRange(GetComponents<T>());
+            foreach (Transform child in transform.children)
+            {
+                child.gameObject.CollectInChildren(found, includeInactive);
+            }
+        }
+
+        // Self first, then each parent up to the root.
+        public T GetComponentInParent<T>(bool includeInactive = false)
+        {
+            for (Transform t = transform; t is not null; t = t.parentTransform)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                T found = t.gameObject.GetComponent<T>();
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return default;
+        }
+    }
+}
