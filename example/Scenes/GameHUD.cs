@@ -79,12 +79,14 @@ namespace Example
             var buttons = Group("Dialogue Buttons", dialogue);
             buttons.alpha = 0;
             buttons.interactable = false;
+            // Option buttons are text buttons: their label is on the button's own object.
+            Button Option(int n) => Text("Option " + n, buttons.gameObject).gameObject.AddComponent<Button>();
             Add<DialogueDisplay>(dialogue, "dialogueAnimator", dialogue.GetComponent<Animator>(),
                 "registry", Asset<CharacterRegistry>("CharacterRegistry"),
                 "nameText", Text("Speaker Name", dialogue), "titleText", Text("Speaker Title", dialogue),
                 "dialogueText", Text("Dialogue Text", dialogue), "dialogueImage", Obj("Speaker Image", dialogue).AddComponent<Image>(),
-                "navigateButton", Button("Continue", buttons.gameObject), "option1Button", Button("Option 1", buttons.gameObject),
-                "option2Button", Button("Option 2", buttons.gameObject), "option3Button", Button("Option 3", buttons.gameObject),
+                "navigateButton", Button("Continue", buttons.gameObject), "option1Button", Option(1),
+                "option2Button", Option(2), "option3Button", Option(3),
                 "buttonGroup", buttons);
             Add<DialogueManager>(manager, "gameDialogue", Asset<GameDialogue>("GameDialogue"),
                 "dialogueDisplay", dialogue.GetComponent<DialogueDisplay>());

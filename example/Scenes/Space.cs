@@ -10,7 +10,6 @@ using Systems.SpaceHUDSystem;
 using Systems.SpaceHUDSystem.NotificationSystem;
 using Systems.SpaceHUDSystem.RadarSystem;
 using Systems.SpaceHUDSystem.ShipInfoSystem;
-using TMPro;
 using Unity.Cinemachine;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,7 +28,7 @@ namespace Example
     {
         /// <summary>
         /// Space: the player's ship at the origin heading up, asteroids around it, Banneker and the
-        /// two mission strikers ahead, Sen Salavan 70 units below, and the special enemies
+        /// two mission strikers 125 units ahead, Sen Salavan 70 units below, and the special enemies
         /// hundreds of units away. The enemies are instances of the prefabs in the ShipRegistry.
         /// </summary>
         public static void BuildSpace()
@@ -41,9 +40,10 @@ namespace Example
             Circle(shot, 0.1f, true);
             var projectile = shot.AddComponent<Projectile>();
 
+            var data = Asset<ShipData>("ShipData");
             var ship = Obj("Player Ship");
             Add<Magazine>(ship, "reloadTime", 0.25f);
-            var player = Ship<PlayerShip>(ship, "Player", ShipID.PLAYER_SHIP, Asset<ShipData>("ShipData"), "Enemy", projectile,
+            var player = Ship<PlayerShip>(ship, "Player", ShipID.PLAYER_SHIP, data, "Enemy", projectile,
                 "resourceData", new ResourceData());
             Add<Thruster>(Part(ship, "Thruster", 0, -0.6f).gameObject, "ship", player);
             var interactor = Add<PlayerInteractor>(ship, "maximumInteractionDistance", 3f,
@@ -53,8 +53,8 @@ namespace Example
             camera.AddComponent<CinemachineBasicMultiChannelPerlin>();
             camera.AddComponent<PlayerCamControl>();
 
-            // Enemy prefabs: the striker, and the special kinds with their weapons and parts.
-            var data = Default<ShipData>();
+            // Enemy prefabs (sharing the player's ShipData): the striker, and the special kinds with
+            // their weapons and parts.
             var controls = Default<ShipAIControls>();
             var weaponControls = ScriptableObject.CreateInstance<ShipAIControls>();
             Set(weaponControls, "canFire", false);
@@ -95,8 +95,8 @@ namespace Example
                 Set(registry.shipData[i], "prefab", prefabs[i]);
             }
 
-            // The mission: two strikers ahead, Banneker between them and the player.
-            var strikers = new[] { Place(prefabs[0], "Striker 1", -25, 60), Place(prefabs[0], "Striker 2", 25, 60) };
+            // The mission: two strikers 125 units ahead, out of detection range (100) of Banneker and the player.
+            var strikers = new[] { Place(prefabs[0], "Striker 1", -30, 125), Place(prefabs[0], "Striker 2", 30, 125) };
             var banneker = Place(prefabs[0], "Banneker", -10, 15);
             banneker.tag = "Ally";
             Set(banneker.GetComponent<ShipAI>(), "targetTags", new[] { "Enemy" });

@@ -1,9 +1,9 @@
 // Sen Salavan. The ground's top is at y = -0.5 and the player starts at x = 0, inside the Location
 // Display Trigger; Interact reaches what is within about 2 units; Move 1 0 walks right (2 units/s, 4 after 4 s).
 // Main Street x: Floating Platform -14 (a low step: jump onto it, it rides up to y = 4), Market Door -8,
-//   Sign -4, Banneker 6 (walking past x = 4, near his halt point at 5, starts the meeting), Dish Sweeper 15,
-//   Banneker's ship point 45 (he goes there once the player is over 30 units from him, past x = 36),
-//   Launch Platform 48 (its Launch Pad shows after his mission brief).
+//   Sign -4, Banneker 9 (walking past x = 7, near his halt point at 8, starts the meeting), Dish Sweeper 15,
+//   Banneker's ship point 46 (he goes there once the player is over 30 units from him, past x = 39),
+//   Launch Platform 49 (its Launch Pad shows after his mission brief).
 // Market x: Main Street Door -4, Ray 4.
 using Location_Managers;
 using Systems.CoreSystem.GameManagers;
@@ -30,21 +30,21 @@ namespace Example
             Interactable<Sign>("Sign", null, -4, "signDialogue", dialogue.GetDialogue("SALAVAN_SIGN"),
                 "secondaryDialogue", dialogue.GetDialogue("SALAVAN_SIGN_AGAIN"), "cam", Obj("Sign Camera").AddComponent<CinemachineCamera>());
             Interactable<Door>("Market Door", null, -8, "levelName", "Sen Salavan_Market");
-            var banneker = Interactable<NPC>("Banneker", null, 6, "characterName", "BANNEKER");
+            var banneker = Interactable<NPC>("Banneker", null, 9, "characterName", "BANNEKER");
 
-            var launchPlatform = Obj("Launch Platform", null, 48);
+            var launchPlatform = Obj("Launch Platform", null, 49);
             Obj("Pad Light", launchPlatform).AddComponent<Light2D>();
             var launch = Director("Launch Sequence", 2);
             Interactable<LaunchPad>("Launch Pad", launchPlatform, 0, "launchSequence", launch, "launchDuration", 2f);
             Add<SalavanManager>(Obj("Salavan Manager"), "cutScenes", new[] { Director("Crash Cutscene", 2), launch },
-                "BannekerHalt", Obj("Banneker Halt", null, 5).transform, "BannekerPos2", Obj("Banneker Ship Point", null, 45).transform,
+                "BannekerHalt", Obj("Banneker Halt", null, 8).transform, "BannekerPos2", Obj("Banneker Ship Point", null, 46).transform,
                 "Banneker", banneker.transform, "playerPlatform", launchPlatform.AddComponent<LaunchPlatform>());
 
             var lift = Obj("Floating Platform", null, -14, -0.3f);
             lift.tag = "Ground";
             Add<BoxCollider2D>(lift, "size", new Vector2(3, 0.4f));
             lift.AddComponent<AudioSource>();
-            Add<FloatingPlatform>(lift, "waitTime", 2f, "speed", 1f, "hoverClip", new AudioClip { name = "Hover" },
+            Add<FloatingPlatform>(lift, "waitTime", 3f, "speed", 1f, "hoverClip", new AudioClip { name = "Hover" },
                 "stopClip", new AudioClip { name = "Stop" },
                 "stops", new[] { Obj("Platform Stop Low", null, -14, -0.3f).transform, Obj("Platform Stop High", null, -14, 4).transform });
             Obj("Dish Sweeper", null, 15, 4).AddComponent<DishSweeper>();

@@ -1,6 +1,8 @@
 // Stand-in for Unity's API (core objects): only the members the game's scripts call; not Unity's code.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -110,7 +112,10 @@ namespace UnityEngine
             Component c;
             try
             {
-                c = (Component)Activator.CreateInstance(type, true);
+                // A script with no parameterless constructor is made without running one.
+                c = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+                    ? (Component)Activator.CreateInstance(type, true)
+                    : (Component)RuntimeHelpers.GetUninitializedObject(type);
             }
             finally
             {
@@ -175,12 +180,9 @@ namespace UnityEngine
         }
 
         // Self first, then children depth-first; inactive objects only when asked.
+        // Looks at the object itself, then at its children that are active (or all of them).
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            if (!includeInactive && !activeInHierarchy)
-            {
-                return default;
-            }
             T own = GetComponent<T>();
             if (own != null)
             {
@@ -188,6 +190,10 @@ namespace UnityEngine
             }
             foreach (Transform child in transform.children)
             {
+                if (!includeInactive && !child.gameObject.activeSelf)
+                {
+                    continue;
+                }
                 T found = child.gameObject.GetComponentInChildren<T>(includeInactive);
                 if (found != null)
                 {

@@ -56,7 +56,8 @@ namespace UnityEngine.Playables
                 return;
             }
             elapsed += Time.deltaTime;
-            if (elapsed >= m_Duration)
+            // A small allowance, as 0.02 s frames summed in floats fall just short of whole durations.
+            if (elapsed >= m_Duration - 1e-5)
             {
                 Stop();
             }
