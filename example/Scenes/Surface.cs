@@ -1,10 +1,10 @@
 // Sen Salavan. The ground's top is at y = -0.5 and the player starts at x = 0, inside the Location
 // Display Trigger; Interact reaches what is within about 2 units; Move 1 0 walks right (2 units/s, 4 after 4 s).
-// Main Street x: Floating Platform -14 (a low step: jump onto it, it rides up to y = 4), Market Door -8,
-//   Sign -4, Banneker 9 (walking past x = 7, near his halt point at 8, starts the meeting), Dish Sweeper 15,
-//   Banneker's ship point 46 (he goes there once the player is over 30 units from him, past x = 39),
+// Main Street x: Floating Platform -14 (lifts between y = -0.3, a low step to jump onto, and 4, waiting 3 s at
+//   each stop), Market Door -8, Sign -4, Banneker 9 (walking past x = 7, near his halt point at 8, starts the meeting),
+//   Dish Sweeper 15, Banneker's ship point 46 (he goes there once the player is over 30 units from him, past x = 39),
 //   Launch Platform 49 (its Launch Pad shows after his mission brief).
-// Market x: Main Street Door -4, Ray 4.
+// Market x: Main Street Door -4, Ray 4 (after his line: click Option 1 (Buy), Slot 1-3, Return, Continue).
 using Location_Managers;
 using Systems.CoreSystem.GameManagers;
 using Systems.DialogueSystem;

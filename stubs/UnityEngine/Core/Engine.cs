@@ -557,14 +557,12 @@ namespace UnityEngine
             }
         }
 
-        // OnDisable for the whole hierarchy, then OnDestroy, then all of it is gone.
-        private static void DestroyGameObject(GameObject root)
+        // OnDisable for the whole hierarchy, then OnDestroy, then all of it is gone. A scene's
+        // roots go together, so no OnDisable finds another object of the scene already gone.
+        private static void DestroyGameObject(params GameObject[] roots)
         {
-            if (root.destroying || root.destroyed)
-            {
-                return;
-            }
-            List<GameObject> all = Hierarchy(root);
+            roots = roots.Where(root => !root.destroying && !root.destroyed).ToArray();
+            List<GameObject> all = roots.SelectMany(Hierarchy).ToList();
             foreach (GameObject g in all)
             {
                 g.destroying = true;
@@ -602,8 +600,11 @@ namespace UnityEngine
                 }
                 g.destroyed = true;
             }
-            root.transform.parentTransform?.children.Remove(root.transform);
-            root.transform.parentTransform = null;
+            foreach (GameObject root in roots)
+            {
+                root.transform.parentTransform?.children.Remove(root.transform);
+                root.transform.parentTransform = null;
+            }
         }
 
         private static void DestroyComponent(Component c)
@@ -633,13 +634,7 @@ namespace UnityEngine
         internal static void LoadScene(string name, Action build)
         {
             SceneData old = activeScene;
-            foreach (GameObject g in objects.ToList())
-            {
-                if (g.scene == old && !g.destroyed && !g.IsPrefab && g.transform.parentTransform is null)
-                {
-                    DestroyGameObject(g);
-                }
-            }
+            DestroyGameObject(objects.Where(g => g.scene == old && !g.destroyed && !g.IsPrefab && g.transform.parentTransform is null).ToArray());
             objects.RemoveAll(g => g.destroyed || (g.scene == old && g.IsPrefab));
             behaviours.RemoveAll(b => b.destroyed);
 

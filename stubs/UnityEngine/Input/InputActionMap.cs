@@ -24,8 +24,16 @@ namespace UnityEngine.InputSystem
             off = false;
         }
 
+        // Held actions are canceled as the map goes off.
         public void Disable()
         {
+            if (actions != null)
+            {
+                foreach (InputAction action in actions)
+                {
+                    action.Release();
+                }
+            }
             off = true;
         }
 
