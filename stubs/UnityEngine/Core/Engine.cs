@@ -83,13 +83,7 @@ namespace UnityEngine
         // with an empty scene. Scene registrations stay; sceneLoaded handlers are dropped.
         public static void Reset()
         {
-            foreach (GameObject g in objects.ToList())
-            {
-                if (!g.destroyed && !g.IsPrefab && g.transform.parentTransform is null)
-                {
-                    DestroyGameObject(g);
-                }
-            }
+            DestroyGameObject(objects.Where(g => !g.destroyed && !g.IsPrefab && g.transform.parentTransform is null).ToArray());
             objects.Clear();
             behaviours.Clear();
             pendingStarts.Clear();
