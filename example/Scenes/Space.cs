@@ -33,6 +33,9 @@ namespace Example
         /// </summary>
         public static void BuildSpace()
         {
+            // The ship is first in the scene, so its Start (full health) runs before SpaceManager.Start
+            // gives it the saved health.
+            var ship = Obj("Player Ship");
             var manager = GameSceneSetUp<SpaceManager>("Space Manager", out var canvas);
             var shot = Engine.Prefab("Projectile");
             shot.AddComponent<SpriteRenderer>();
@@ -41,8 +44,7 @@ namespace Example
             var projectile = shot.AddComponent<Projectile>();
 
             var data = Asset<ShipData>("ShipData");
-            var ship = Obj("Player Ship");
-            Add<Magazine>(ship, "reloadTime", 0.25f);
+            Add<Magazine>(ship, "reloadTime", 1f);
             var player = Ship<PlayerShip>(ship, "Player", ShipID.PLAYER_SHIP, data, "Enemy", projectile,
                 "resourceData", new ResourceData());
             Add<Thruster>(Part(ship, "Thruster", 0, -0.6f).gameObject, "ship", player);
@@ -53,14 +55,15 @@ namespace Example
             camera.AddComponent<CinemachineBasicMultiChannelPerlin>();
             camera.AddComponent<PlayerCamControl>();
 
-            // Enemy prefabs (sharing the player's ShipData): the striker, and the special kinds with
-            // their weapons and parts.
+            // Enemy prefabs (sharing a copy of the player's ShipData, which holds the modifier set
+            // last): the striker, and the special kinds with their weapons and parts.
+            var enemyData = Object.Instantiate(data);
             var controls = Default<ShipAIControls>();
             var weaponControls = ScriptableObject.CreateInstance<ShipAIControls>();
             Set(weaponControls, "canFire", false);
-            var missile = Ship<MissileAI>(Engine.Prefab("Missile"), "Enemy", ShipID.TEST, data, "Player", projectile, "controls", weaponControls).gameObject;
+            var missile = Ship<MissileAI>(Engine.Prefab("Missile"), "Enemy", ShipID.TEST, enemyData, "Player", projectile, "controls", weaponControls).gameObject;
             var bomb = Engine.Prefab("Bomb");
-            Ship<BombAI>(bomb, "Enemy", ShipID.TEST, data, "Player", projectile, "controls", weaponControls,
+            Ship<BombAI>(bomb, "Enemy", ShipID.TEST, enemyData, "Player", projectile, "controls", weaponControls,
                 "haltTime", 5f, "blastTime", 1f, "blastRadius", 5f, "tickColor1", Color.red, "tickColor2", Color.white,
                 "tickRenderer", Obj("Tick", bomb).AddComponent<SpriteRenderer>(), "blastRadiusCollider2D", Circle(Obj("Blast", bomb), 0.1f, true));
             GameObject Enemy<T>(string name, ShipID id, params object[] fields) where T : ShipAI
@@ -68,7 +71,7 @@ namespace Example
                 var prefab = Engine.Prefab(name);
                 for (int i = 1; i < fields.Length; i += 2)
                     if (fields[i] is string part) fields[i] = Beam(prefab, part);
-                return Ship<T>(prefab, "Enemy", id, data, "Player", projectile, fields).gameObject;
+                return Ship<T>(prefab, "Enemy", id, enemyData, "Player", projectile, fields).gameObject;
             }
             var prefabs = new[]
             {
@@ -99,7 +102,7 @@ namespace Example
             var strikers = new[] { Place(prefabs[0], "Striker 1", -30, 125), Place(prefabs[0], "Striker 2", 30, 125) };
             var banneker = Place(prefabs[0], "Banneker", -10, 15);
             banneker.tag = "Ally";
-            Set(banneker.GetComponent<ShipAI>(), "targetTags", new[] { "Enemy" });
+            Set(banneker.GetComponent<ShipAI>(), "targetTags", new[] { "Enemy", "Cloaked" });
             Add<SpaceLocationManager>(Obj("Space Location Manager", manager.gameObject),
                 "mission1Ships", strikers, "bannekerShip", banneker.GetComponent<ShipAI>());
             string[] far = { "Seeker", "Bomber", "Shielder", "Sniper", "Stalker" };

@@ -116,6 +116,8 @@ namespace UnityEngine
                 c = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
                     ? (Component)Activator.CreateInstance(type, true)
                     : (Component)RuntimeHelpers.GetUninitializedObject(type);
+                // The engine's own state starts as Unity's does: a new behaviour is enabled.
+                if (c is Behaviour behaviour) behaviour.enabledValue = true;
             }
             finally
             {

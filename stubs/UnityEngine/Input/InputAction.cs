@@ -83,6 +83,14 @@ namespace UnityEngine.InputSystem
             Raise(performed, "performed", Phase.Performed);
         }
 
+        // Released and never pressed.
+        internal void ResetState()
+        {
+            pressed = false;
+            value = new Vector2(0f, 0f);
+            pressFrame = 0;
+        }
+
         public void Release()
         {
             if (!pressed)

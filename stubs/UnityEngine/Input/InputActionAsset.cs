@@ -75,7 +75,8 @@ namespace UnityEngine.InputSystem
         }
 
         // Tells every action its map (the JSON reader only fills the serialized fields).
-        internal void Resolve()
+        // Set as the project-wide asset (reset), its actions also start released, as at the start of a run.
+        internal void Resolve(bool reset = false)
         {
             if (maps == null)
             {
@@ -85,7 +86,7 @@ namespace UnityEngine.InputSystem
             {
                 if (map != null)
                 {
-                    map.Resolve();
+                    map.Resolve(reset);
                 }
             }
         }

@@ -53,7 +53,7 @@ namespace UnityEngine.InputSystem
             return null;
         }
 
-        internal void Resolve()
+        internal void Resolve(bool reset = false)
         {
             if (actions == null)
             {
@@ -64,6 +64,7 @@ namespace UnityEngine.InputSystem
                 if (action != null)
                 {
                     action.map = this;
+                    if (reset) action.ResetState();
                 }
             }
         }

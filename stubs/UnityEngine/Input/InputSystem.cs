@@ -15,7 +15,7 @@ namespace UnityEngine.InputSystem
                 projectActions = value;
                 if (value != null)
                 {
-                    value.Resolve();
+                    value.Resolve(true);
                 }
             }
         }

@@ -63,9 +63,7 @@ namespace Systems.CoreSystem.GameManagers.SpaceManager
 
             saveData.SetPlayerResourceData(playerShip.GetResourceData());
             saveData.SetPlayerShipModifier(playerShip.GetShipModifier());
-            // Health is read from the ship data, while Start sets it through SetHealth on the
-            // ship.
-            saveData.SetHealth(playerShip.GetShipData().GetHealth());
+            saveData.SetHealth(playerShip.GetHealthPercent() * playerShip.GetShipData().GetHealth());
         }
 
         public PlayerShip GetPlayerShip()

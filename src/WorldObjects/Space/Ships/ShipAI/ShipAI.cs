@@ -463,9 +463,7 @@ namespace WorldObjects.Space.Ships.ShipAI
                 }
                 activeTarget = attacker;
             }
-            base.Damage(damage, multiplier);
-            // Always returns false, whatever the outcome of base.Damage.
-            return false;
+            return base.Damage(damage, multiplier);
         }
 
 

@@ -54,8 +54,7 @@ namespace WorldObjects.Space.Ships.ShipAI.SpecialAI
         {
             if (timer > 0f)
             {
-                // The timer drops by deltaTime/5 each frame, so a timer of 5 lasts about 25 s.
-                timer -= Time.deltaTime / detonationTime;
+                timer -= Time.deltaTime;
             }
             else
             {

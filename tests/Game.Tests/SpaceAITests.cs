@@ -1,0 +1,224 @@
+using System.Collections.Generic;
+using System.Linq;
+using Systems.CoreSystem.GameManagers;
+using Systems.CoreSystem.GameManagers.SpaceManager;
+using UnityEngine;
+using WorldObjects.Space;
+using WorldObjects.Space.Ships;
+using WorldObjects.Space.Ships.ShipAI;
+using Xunit;
+using static Example.Kit;
+
+namespace Game.Tests
+{
+    public class SpaceAITests
+    {
+        /// <summary>
+        /// Space from the start, past Banneker's intro; the named ships are sent far away.
+        /// </summary>
+        private static Ship Enter(params string[] away)
+        {
+            Random.InitState(1);
+            Play.Fresh("Space");
+            for (int i = 0; i < away.Length; i++) Put(away[i], -600 - 100 * i, -600);
+            for (int i = 0; i < 10 && SpaceManager.instance.GetDialogueManager().DisplayActive(); i++)
+            {
+                Play.Do("click Continue");
+                Play.Wait(0.1f);
+            }
+            return SpaceManager.instance.GetPlayerShip();
+        }
+
+        private static void Put(string name, float x, float y) => Play.Find(name).transform.position = new Vector3(x, y, 0);
+
+        private static float Distance(string a, string b) => Vector2.Distance(Play.Find(a).transform.position, Play.Find(b).transform.position);
+
+        private static List<GameObject> Clones(string name) => Engine.Objects.Where(o => o.name == name + "(Clone)").ToList();
+
+        [Fact]
+        public void StrikerCruisesAttacksWhatItDetectsFleesWhenWeakAndKeepsWithItsFleet()
+        {
+            var player = Enter("Banneker");
+            var striker = Play.Get<ShipAI>("Striker 1");
+
+            Play.Wait(8);
+            Assert.Equal(ShipAI.ShipState.CRUISING, striker.GetState());
+            Assert.True(Distance("Striker 1", "Striker 2") < 20);
+
+            var at = Play.Find("Striker 1").transform.position;
+            Put("Player Ship", at.x + 5, at.y - 20);
+            var states = new HashSet<ShipAI.ShipState>();
+            for (int i = 0; i < 1000 && player.GetHealthPercent() == 1; i++)
+            {
+                Play.Wait(0.02f);
+                states.Add(striker.GetState());
+            }
+            Assert.Contains(ShipAI.ShipState.ATTACKING, states);
+            Assert.True(player.GetHealthPercent() < 1);
+
+            striker.SetHealth(30);
+            Play.Wait(0.1f);
+            var gap = Distance("Striker 1", "Player Ship");
+            Play.Wait(2);
+            Assert.Equal(ShipAI.ShipState.FLEEING, striker.GetState());
+            Assert.True(Distance("Striker 1", "Player Ship") > gap + 5);
+        }
+
+        [Fact]
+        public void SeekerMissilesSteerToTheTargetAndBlowUpOnContactOrWhenTheirTimerRunsOut()
+        {
+            var player = Enter("Banneker", "Striker 1", "Striker 2");
+            Put("Seeker", 15, 25);
+            for (int i = 0; i < 500 && player.GetHealthPercent() == 1; i++) Play.Wait(0.02f);
+            Assert.Equal(0.75f, player.GetHealthPercent(), 2);
+
+            Put("Seeker", 500, 500);
+            Play.Wait(0.1f);
+            Assert.NotEmpty(Clones("Missile"));
+            Play.Wait(8.5f);
+            Assert.Empty(Clones("Missile"));
+        }
+
+        [Fact]
+        public void BombBlastGrowsAndDamagesItsTarget()
+        {
+            var player = Enter("Banneker", "Striker 1", "Striker 2");
+            Put("Bomber", 6, 10);
+            GameObject bomb = null;
+            for (int i = 0; i < 500 && bomb == null; i++)
+            {
+                Play.Wait(0.02f);
+                bomb = Clones("Bomb").FirstOrDefault();
+            }
+            Assert.NotNull(bomb);
+            var blast = bomb.transform.Find("Blast").GetComponent<CircleCollider2D>();
+            var sprite = bomb.GetComponent<SpriteRenderer>();
+            for (int i = 0; i < 300 && sprite.enabled; i++) Play.Wait(0.02f);
+            Assert.InRange(blast.radius, 0.1f, 4);
+            Play.Wait(1);
+            Assert.True(blast.radius >= 5);
+            Assert.InRange(player.GetHealthPercent() * 100 % 25, 0.1f, 24.9f);
+            Play.Wait(3);
+            Assert.False(bomb);
+        }
+
+        [Fact]
+        public void ShielderIsUndamageableWhileItsShieldIsUpAndDropsItToFire()
+        {
+            var player = Enter("Banneker", "Striker 1", "Striker 2");
+            var shielder = Play.Get<ShipAI>("Shielder");
+            Play.Wait(1.5f);
+            Assert.False(shielder.CanDamage());
+
+            var fired = false;
+            shielder.OnFire += () => fired = true;
+            Put("Shielder", 6, 15);
+            for (int i = 0; i < 500 && !fired; i++) Play.Wait(0.02f);
+            Assert.True(fired);
+            Play.Wait(1.4f);
+            Assert.True(shielder.CanDamage());
+        }
+
+        [Fact]
+        public void SniperSightsThenFiresALaserThatStopsAtAndDamagesItsTarget()
+        {
+            var player = Enter("Banneker", "Striker 1", "Striker 2");
+            var sight = Play.Find("Sight");
+            var laser = Play.Find("Laser");
+            Put("Sniper", 6, 15);
+            for (int i = 0; i < 500 && !sight.activeSelf; i++) Play.Wait(0.02f);
+            Assert.False(laser.activeSelf);
+            for (int i = 0; i < 200 && !laser.activeSelf; i++) Play.Wait(0.02f);
+            Assert.False(sight.activeSelf);
+            Play.Wait(0.2f);
+            Assert.True(player.GetHealthPercent() < 1);
+            var beam = laser.GetComponent<SpriteRenderer>().size.y;
+            Assert.InRange(beam, Distance("Laser", "Player Ship") - 1, Distance("Laser", "Player Ship") + 1.5f);
+        }
+
+        [Fact]
+        public void StalkerCloaksAndShowsItselfToTrackersWhenHit()
+        {
+            Enter("Striker 1", "Striker 2");
+            var stalker = Play.Get<ShipAI>("Stalker");
+            var banneker = Play.Get<ShipAI>("Banneker");
+            Assert.Equal("Cloaked", stalker.tag);
+            Put("Stalker", -10, 25);
+            Put("Player Ship", 300, 300);
+
+            stalker.Damage(1);
+            Play.Wait(1.5f);
+            Assert.Equal("Enemy", stalker.tag);
+            Assert.Same(stalker, Get(banneker, "activeTarget"));
+            Play.Wait(1.5f);
+            Assert.Equal("Cloaked", stalker.tag);
+            Engine.Frame();
+            Assert.Null(Get(banneker, "activeTarget"));
+        }
+
+        [Fact]
+        public void SpaceStoryEndsWithBannekerBackInSalavan()
+        {
+            Enter();
+            var save = GameManager.GetGameManager().GetActiveSaveData();
+            foreach (var line in new[] { "ON_MEET_BANNEKER", "ACCEPT_BANNEKER_OFFER", "BANNEKER_MISSION_BRIEF" }) save.SetSpokenDialogue(line);
+            save.SetState("HAS_CRASHED_DOWN", true);
+            save.SetState("BANNEKER_AT_SHIP", true);
+            Put("Striker 1", -10, 60);
+            for (int i = 0; i < 500 && Play.Text("Dialogue Text") != "Strikers, dead ahead! Weapons hot!"; i++) Play.Wait(0.02f);
+            Assert.Equal(ShipAI.ShipState.ATTACKING, Play.Get<ShipAI>("Banneker").GetState());
+            Play.Do("click Continue");
+            Play.Wait(1);
+            Assert.False(SpaceManager.instance.GetDialogueManager().DisplayActive());
+
+            Play.Get<Ship>("Striker 1").Damage(100);
+            Play.Get<Ship>("Striker 2").Damage(100);
+            for (int i = 0; i < 300 && !Play.Text("Dialogue Text").StartsWith("That's the last of them."); i++) Play.Wait(0.02f);
+            Assert.StartsWith("That's the last of them.", Play.Text("Dialogue Text"));
+            Assert.True(save.GetState("HAS_SAVED_SALAVAN"));
+            Assert.True(save.GetMissions()[0].IsComplete());
+            for (int i = 0; i < 10 && Play.Scene == "Space"; i++)
+            {
+                Play.Do("click Continue");
+                Play.Wait(1);
+            }
+            Assert.Equal("Sen Salavan_Main Street", Play.Scene);
+            Play.Wait(1);
+            Put("Player", Play.Find("Banneker").transform.position.x - 1, 0);
+            Play.Wait(0.2f);
+            Play.Do("press Interact", "release Interact");
+            for (int i = 0; i < 300 && !Play.Text("Dialogue Text").StartsWith("Salavan owes you one."); i++) Play.Wait(0.02f);
+            Assert.StartsWith("Salavan owes you one.", Play.Text("Dialogue Text"));
+        }
+
+        [Fact]
+        public void DamageTakesHealthScaledByTheMultiplierAndKillsAtZero()
+        {
+            var player = Enter("Banneker", "Striker 1", "Striker 2");
+            var striker = Play.Get<Ship>("Striker 1");
+            var hits = 0;
+            striker.OnDamage += () => hits++;
+
+            Assert.False(striker.Damage(0));
+            Assert.False(striker.Damage(-5));
+            Assert.Equal(0, hits);
+            Assert.False(striker.Damage(20, 0.5f));
+            Assert.Equal(0.9f, striker.GetHealthPercent(), 3);
+            Assert.False(player.Damage(99.5f));
+            Assert.True(player.Damage(0.5f));
+            Assert.True(striker.Damage(90));
+            Assert.Equal(2, hits);
+            Assert.True(striker.transform.Find("Ship Effects").Find("Explosion").gameObject.activeSelf);
+            Play.Wait(3.1f);
+            Assert.False(striker.gameObject);
+        }
+
+        [Fact]
+        public void CheckTargetTagsMatchesAnyListedTagExactly()
+        {
+            Assert.True(Ship.CheckTargetTags(new List<string> { "Player", "Ally" }, "Ally"));
+            Assert.False(Ship.CheckTargetTags(new List<string> { "Player" }, "player"));
+            Assert.False(Ship.CheckTargetTags(new List<string>(), "Player"));
+        }
+    }
+}
