@@ -80,7 +80,7 @@ namespace Example
             player.AddComponent<Rigidbody2D>();
             Add<BoxCollider2D>(player, "size", new Vector2(0.5f, 1));
             player.AddComponent<PlayerInput>();
-            Add<PlayerPhysicsController>(player, "playerData", Default<PlayerData>());
+            Add<PlayerPhysicsController>(player, "playerData", Asset<PlayerData>("PlayerData"));
             player.AddComponent<Animator>();
             player.AddComponent<PlayerAnimator>();
             Add<PlayerCommentDisplay>(player, "tmpText", Text("Player Comment", player), "displayTime", 2f, "fadeTime", 1f,

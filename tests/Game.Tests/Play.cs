@@ -18,6 +18,9 @@ namespace Game.Tests
         public static void Fresh(string scene = null)
         {
             Engine.Reset();
+            // The game's static switches as a new process has them.
+            WorldObjects.Interfaces.IInteractable.canInteract = true;
+            WorldObjects.Space.MovementController.freeze = false;
             Folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
             Application.persistentDataPath = Folder;

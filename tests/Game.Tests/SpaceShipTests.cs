@@ -22,8 +22,6 @@ namespace Game.Tests
         /// </summary>
         private static void Enter(bool fresh = true)
         {
-            // A static another test's unfinished cutscene may have left off; a new run starts with it on.
-            WorldObjects.Interfaces.IInteractable.canInteract = true;
             if (fresh) Play.Fresh("Space");
             foreach (var name in new[] { "Banneker", "Striker 1", "Striker 2" }) Play.Find(name).SetActive(false);
             for (int i = 0; i < 10 && SpaceManager.instance.GetDialogueManager().DisplayActive(); i++)

@@ -96,8 +96,9 @@ namespace Systems.DialogueSystem
         //BUTTON METHODS
         private void UpdateButtons() //updates behavior and visibility of buttons
         {
-            // Reads Skip only while a skippable line is still typing.
-            navigateButton.GetComponentInChildren<TMP_Text>().text = (typing && activeDialogue.CanSkip()) ? "Skip" : "Continue"; //updates continue to skip
+            // Reads Skip only while a skippable line is still typing; once finished, the finish text stays.
+            if (!isFinished)
+                navigateButton.GetComponentInChildren<TMP_Text>().text = (typing && activeDialogue.CanSkip()) ? "Skip" : "Continue"; //updates continue to skip
 
             // Unskippable lines hide the buttons until typing finishes.
             if (typing && !activeDialogue.CanSkip()) //disables buttons if typing while dialogue is unskippable

@@ -36,7 +36,7 @@ namespace Systems.ItemSystem
 
         /// <summary>
         /// oldValue is the count before the change; the sign of increaseValue chooses the increase
-        /// or decrease colour.
+        /// or decrease colour. With every indicator busy the pop-up is skipped.
         /// </summary>
         public void Display(ItemType _type, int oldValue, int increaseValue)
         {
@@ -45,7 +45,7 @@ namespace Systems.ItemSystem
             {
                 Debug.Log(GetIndicator() == null);
                 Debug.Log(itemRegistry.GetItemData(_type).GetSprite() == null);
-                GetIndicator().Show(itemRegistry.GetItemData(_type).GetSprite(), increaseValue > 0 ? increaseColor : decreaseColor, oldValue, increaseValue);
+                GetIndicator()?.Show(itemRegistry.GetItemData(_type).GetSprite(), increaseValue > 0 ? increaseColor : decreaseColor, oldValue, increaseValue);
             }
             else
             {

@@ -15,9 +15,11 @@ namespace Systems.ItemSystem
 
         public override void AddStock(SerializedDictionary<ItemType, int> _stock) //overridden method to invoke on add stock
         {
-            // Raised before the merge so handlers see the pre-change counts. ItemDisplay reads the
-            // old counts from this inventory later in a coroutine.
-            OnAddStock?.Invoke(this, _stock);
+            // Handlers get a copy with the pre-change counts, since ItemDisplay reads them later in
+            // a coroutine.
+            Inventory oldInventory = new Inventory();
+            oldInventory.AddStock(GetStock());
+            OnAddStock?.Invoke(oldInventory, _stock);
             base.AddStock(_stock);
             Debug.Log($"Adding Stock: {_stock} to player inventory");
         }

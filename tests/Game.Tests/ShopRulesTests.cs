@@ -1,0 +1,61 @@
+using Systems.ItemSystem;
+using Systems.ShopSystem;
+using Systems.SpaceHUDSystem.NotificationSystem;
+using Xunit;
+using static Example.Kit;
+
+namespace Game.Tests
+{
+    public class ShopRulesTests
+    {
+        private static ShopListing Listing(ItemType item, int multiplier, int maxCount)
+        {
+            var listing = new ShopListing();
+            Set(listing, "item", item);
+            Set(listing, "multiplier", multiplier);
+            Set(listing, "maxCount", maxCount);
+            return listing;
+        }
+
+        [Fact]
+        public void VendorInventoryPricesListingsByIndexAndResetRefillsTheStock()
+        {
+            var inventory = new VendorInventory();
+            Set(inventory, "listings", new[] { Listing(ItemType.ICE, 5, 4), Listing(ItemType.METALS, 1, 2) });
+            Set(inventory, "prices", new[] { 20, 35 });
+            inventory.Reset();
+            var listings = inventory.GetListings();
+
+            Assert.Equal((20, 35), (listings[0].GetCost(), listings[1].GetCost()));
+            Assert.Equal((4, 2), (listings[0].GetCount(), listings[1].GetCount()));
+            Assert.Equal(10, listings[0].RemoveAmount(2));
+            Assert.Equal(1, listings[1].RemoveAmount(1));
+            Assert.Equal((2, 1), (listings[0].GetCount(), listings[1].GetCount()));
+
+            inventory.Reset();
+            Assert.Equal((4, 2), (listings[0].GetCount(), listings[1].GetCount()));
+        }
+
+        [Fact]
+        public void CanAffordNeedsTheCostTimesTheAmount()
+        {
+            var listing = Listing(ItemType.SPICE, 3, 1);
+            listing.SetCost(30);
+
+            Assert.True(listing.CanAfford(30));
+            Assert.False(listing.CanAfford(29));
+            Assert.True(listing.CanAfford(90, 3));
+            Assert.False(listing.CanAfford(89, 3));
+        }
+
+        [Fact]
+        public void NotificationsAreIdenticalByTheirTextsAlone()
+        {
+            var notice = new Notification("Warning:", "Hull breach", 1, 2f);
+
+            Assert.True(notice.IsIdentical(new Notification("Warning:", "Hull breach", 5, 9f)));
+            Assert.False(notice.IsIdentical(new Notification("Warning:", "Low ammo", 1, 2f)));
+            Assert.False(notice.IsIdentical(new Notification("Alert:", "Hull breach", 1, 2f)));
+        }
+    }
+}
