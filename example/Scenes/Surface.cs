@@ -116,7 +116,7 @@ namespace Example
             return bank;
         }
 
-        private static ShopListing Listing(ItemType item, int multiplier, int maxCount)
+        public static ShopListing Listing(ItemType item, int multiplier, int maxCount)
         {
             var listing = new ShopListing();
             Set(listing, "item", item);

@@ -51,6 +51,7 @@ namespace Game.Tests
         public void NewGameFadesInTheNoticeThenAcceptLoadsMainStreetWithTheMusic()
         {
             Play.Fresh("Main Menu");
+            for (int i = 1; i <= 4; i++) Assert.Equal("New Game", Play.Text("Slot " + i + " Name"));
             var music = Play.Get<AudioSource>("OST Source");
             var notice = Play.Get<CanvasGroup>("Auto Save Warning");
 
@@ -64,6 +65,7 @@ namespace Game.Tests
             Play.Wait(3);
 
             Assert.Equal("Sen Salavan_Main Street", Play.Scene);
+            Assert.True(File.Exists(Play.SaveFile(0)));
             Assert.Same(music, Play.Get<AudioSource>("OST Source"));
             Assert.Same(music, Example.Kit.Get(Play.Get<AudioManager>("Audio Manager"), "OSTSource"));
             Assert.True(music.isPlaying);

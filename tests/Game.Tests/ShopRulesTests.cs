@@ -3,20 +3,12 @@ using Systems.ShopSystem;
 using Systems.SpaceHUDSystem.NotificationSystem;
 using Xunit;
 using static Example.Kit;
+using static Example.Scenes;
 
 namespace Game.Tests
 {
     public class ShopRulesTests
     {
-        private static ShopListing Listing(ItemType item, int multiplier, int maxCount)
-        {
-            var listing = new ShopListing();
-            Set(listing, "item", item);
-            Set(listing, "multiplier", multiplier);
-            Set(listing, "maxCount", maxCount);
-            return listing;
-        }
-
         [Fact]
         public void VendorInventoryPricesListingsByIndexAndResetRefillsTheStock()
         {
