@@ -118,13 +118,18 @@ namespace Game.Tests
             Assert.Equal("MartosPelagos", music.clip.name);
             Assert.Equal(1, music.volume);
 
+            audio.PlayClip(AudioID.SFX_JUMP);
+            var sfx = Play.Get<AudioSource>("SFX Source");
+            Assert.True(sfx.isPlaying);
+            Assert.Equal("Jump", sfx.clip.name);
+
+            // A restart leaves no state on the source; only the stand-in's play line shows it.
             var output = new StringWriter();
             var console = Console.Out;
             Console.SetOut(output);
             audio.PlayClip(AudioID.OST_MARTOS_PELAGOS);
-            audio.PlayClip(AudioID.SFX_JUMP);
             Console.SetOut(console);
-            Assert.Equal("[Audio] SFX Source plays Jump", output.ToString().Trim());
+            Assert.DoesNotContain("OST Source plays", output.ToString());
         }
     }
 }

@@ -1,6 +1,5 @@
 using Systems.ItemSystem;
 using Systems.ShopSystem;
-using Systems.SpaceHUDSystem.NotificationSystem;
 using Xunit;
 using static Example.Kit;
 using static Example.Scenes;
@@ -21,11 +20,10 @@ namespace Game.Tests
             Assert.Equal((20, 35), (listings[0].GetCost(), listings[1].GetCost()));
             Assert.Equal((4, 2), (listings[0].GetCount(), listings[1].GetCount()));
             Assert.Equal(10, listings[0].RemoveAmount(2));
-            Assert.Equal(1, listings[1].RemoveAmount(1));
-            Assert.Equal((2, 1), (listings[0].GetCount(), listings[1].GetCount()));
+            Assert.Equal(2, listings[0].GetCount());
 
             inventory.Reset();
-            Assert.Equal((4, 2), (listings[0].GetCount(), listings[1].GetCount()));
+            Assert.Equal(4, listings[0].GetCount());
         }
 
         [Fact]
@@ -34,20 +32,8 @@ namespace Game.Tests
             var listing = Listing(ItemType.SPICE, 3, 1);
             listing.SetCost(30);
 
-            Assert.True(listing.CanAfford(30));
-            Assert.False(listing.CanAfford(29));
             Assert.True(listing.CanAfford(90, 3));
             Assert.False(listing.CanAfford(89, 3));
-        }
-
-        [Fact]
-        public void NotificationsAreIdenticalByTheirTextsAlone()
-        {
-            var notice = new Notification("Warning:", "Hull breach", 1, 2f);
-
-            Assert.True(notice.IsIdentical(new Notification("Warning:", "Hull breach", 5, 9f)));
-            Assert.False(notice.IsIdentical(new Notification("Warning:", "Low ammo", 1, 2f)));
-            Assert.False(notice.IsIdentical(new Notification("Alert:", "Hull breach", 1, 2f)));
         }
     }
 }

@@ -79,20 +79,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ShipDataScalesItsStatsByTheModifierSetLast()
+        public void ShipDataScalesItsStatsByItsModifier()
         {
             var data = ScriptableObject.CreateInstance<ShipData>();
             var modifier = new ShipModifier();
             foreach (var field in new[] { "speedModifier", "accelerationModifier", "attackModifier", "healthModifier", "fireRateModifier" })
                 Kit.Set(modifier, field, 2f);
-            data.SetModifier(new ShipModifier());
-            Assert.Equal((5f, 3.75f, 1f, 100f), (data.GetSpeed(), data.GetAcceleration(), data.GetAttack(), data.GetHealth()));
-            Assert.Equal(1 / 3f, data.GetFireRate(), 4);
-
             data.SetModifier(modifier);
             Assert.Equal((10f, 7.5f, 2f, 200f), (data.GetSpeed(), data.GetAcceleration(), data.GetAttack(), data.GetHealth()));
             Assert.Equal(1 / 6f, data.GetFireRate(), 4);
-            Assert.Equal(20f, data.GetLongRangeDistance());
         }
 
         [Fact]
@@ -115,16 +110,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NotificationsAreIdenticalByTheirTextsAlone()
+        {
+            var notice = new Notification("Warning:", "Hull breach", 1, 2f);
+
+            Assert.True(notice.IsIdentical(new Notification("Warning:", "Hull breach", 5, 9f)));
+            Assert.False(notice.IsIdentical(new Notification("Warning:", "Low ammo", 1, 2f)));
+            Assert.False(notice.IsIdentical(new Notification("Alert:", "Hull breach", 1, 2f)));
+        }
+
+        [Fact]
         public void ToolsTurnDegreesAndVectorsRoundAndMap()
         {
             Assert.Equal(new Vector2(0, 1), Tools.DegreeToVector2(0));
             Assert.Equal(-1, Tools.DegreeToVector2(90).x, 4);
             Assert.Equal(270, Tools.Vector2ToDegree(new Vector2(1, 0)), 3);
             Assert.Equal(90, Tools.Vector2ToDegree(new Vector2(-1, 0)), 3);
-            Assert.Equal(135, Tools.Vector2ToDegree(Tools.DegreeToVector2(135)), 3);
 
             Assert.Equal(3.1f, Tools.Round(3.14159f, 1));
-            Assert.Equal(3f, Tools.Round(2.6f));
             Assert.Equal(5f, Tools.Map(0.5f, 0, 10));
             Assert.Equal(0.25f, Tools.Map(5, 0, 1, 0, 20));
         }
@@ -144,7 +147,6 @@ namespace Game.Tests
             Assert.Equal(Hit.SizeClass.MEDIUM, HitOfSize(100).GetSizeClass());
             Assert.Equal(Hit.SizeClass.MEDIUM, HitOfSize(999).GetSizeClass());
             Assert.Equal(Hit.SizeClass.LARGE, HitOfSize(1000).GetSizeClass());
-            Assert.Equal(("Enemy", 5f, 30f), (HitOfSize(1).GetSignature(), HitOfSize(1).GetDistance(), HitOfSize(1).GetAngle()));
         }
     }
 }

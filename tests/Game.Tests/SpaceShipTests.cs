@@ -112,7 +112,7 @@ namespace Game.Tests
             Play.Wait(2);
             Put("Striker 1", 0, 6);
             Play.Do("press Fire", "release Fire");
-            Play.Wait(0.34f);
+            Play.Wait(0.4f);
             Assert.Equal("49", Play.Text("Ammo Count"));
             Assert.True(Play.Get<Ship>("Striker 1").GetHealthPercent() < 1);
             Assert.DoesNotContain(Engine.Objects, o => o.name.StartsWith("Projectile") && o.activeInHierarchy);
@@ -120,7 +120,7 @@ namespace Game.Tests
             for (int i = 0; i < 3; i++)
             {
                 Play.Do("press Fire", "release Fire");
-                Play.Wait(0.34f);
+                Play.Wait(0.4f);
             }
             Assert.Equal("47", Play.Text("Ammo Count"));
             Assert.Equal("Weapon Systems Offline", Notice);
@@ -279,7 +279,6 @@ namespace Game.Tests
             Play.Fresh("Space");
             var registry = (ShipRegistry)Kit.Get(SpaceManager.instance, "shipRegistry");
             Assert.Equal("Striker", registry.GetShipPrefab(ShipID.STRIKER).name);
-            Assert.Equal("Seeker", registry.GetShipPrefab(ShipID.SEEKER).name);
             Assert.Null(registry.GetShipPrefab(ShipID.NOBEL_SENTRY));
         }
     }

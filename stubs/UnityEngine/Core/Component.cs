@@ -1,5 +1,4 @@
 // Stand-in for Unity's API (core objects): only the members the game's scripts call; not Unity's code.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -18,7 +17,6 @@ namespace UnityEngine
         public string tag
         {
             get { return gameObject.tag; }
-            set { gameObject.tag = value; }
         }
 
         public bool CompareTag(string tag)
@@ -31,11 +29,6 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return gameObject.GetComponents<T>();
@@ -44,11 +37,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            return gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
         public T GetComponentInParent<T>(bool includeInactive = false)

@@ -4,12 +4,8 @@ using System.Collections;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
     // Returned by StartCoroutine; run by Engine after Update each frame.
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
@@ -26,7 +22,7 @@ namespace UnityEngine
     }
 
     // Scaled time: never ends while timeScale is 0.
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -79,7 +75,7 @@ namespace UnityEngine
     }
 
     // A scene load started by SceneManager.LoadSceneAsync.
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal string sceneName;
         internal int activationFrame;   // frame in which allowSceneActivation turned true

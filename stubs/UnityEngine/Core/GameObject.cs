@@ -15,23 +15,11 @@ namespace UnityEngine
         internal bool destroying;
         internal Engine.SceneData scene;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
             CreateComponent(typeof(Transform));
             Engine.Register(this);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         public Transform transform { get; private set; }
@@ -154,18 +142,6 @@ namespace UnityEngine
                 }
             }
             return default;
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
         }
 
         public T[] GetComponents<T>()

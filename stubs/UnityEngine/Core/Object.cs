@@ -86,19 +86,9 @@ namespace UnityEngine
             return Cloner.Instantiate(original, null, false, Vector3.zero, Quaternion.identity);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return Cloner.Instantiate(original, parent, false, Vector3.zero, Quaternion.identity);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Cloner.Instantiate(original, null, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return Cloner.Instantiate(original, parent, true, position, rotation);
         }
     }
 }

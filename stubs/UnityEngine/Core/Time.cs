@@ -16,10 +16,6 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
 
-        public static float unscaledTime => (float)unscaledValue;
-
-        public static float unscaledDeltaTime { get; internal set; } = (float)FrameSeconds;
-
         public static int frameCount { get; internal set; }
 
         internal static void Advance()
@@ -27,7 +23,6 @@ namespace UnityEngine
             frameCount++;
             double scale = timeScale > 0f ? timeScale : 0.0;
             deltaTime = (float)(FrameSeconds * scale);
-            unscaledDeltaTime = (float)FrameSeconds;
             timeValue += FrameSeconds * scale;
             unscaledValue += FrameSeconds;
         }
@@ -40,7 +35,6 @@ namespace UnityEngine
             timeScale = 1f;
             fixedDeltaTime = (float)FrameSeconds;
             deltaTime = (float)FrameSeconds;
-            unscaledDeltaTime = (float)FrameSeconds;
         }
     }
 }

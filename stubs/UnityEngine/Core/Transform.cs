@@ -5,14 +5,13 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     // Rotations are about z only. World position = parent's position + parent's rotation applied
-    // to localPosition (scale is kept but not applied).
+    // to localPosition.
     public class Transform : Component
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
         internal Vector3 local = Vector3.zero;
         internal float localAngle;
-        internal Vector3 scale = Vector3.one;
 
         internal float WorldAngle => parentTransform is null ? localAngle : parentTransform.WorldAngle + localAngle;
 
@@ -54,18 +53,7 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
         }
-
-        public Vector3 localScale
-        {
-            get { return scale; }
-            set { scale = value; }
-        }
-
-        public Vector3 up => Rotate(Vector3.up, WorldAngle);
-
-        public Vector3 right => Rotate(Vector3.right, WorldAngle);
 
         public Transform parent
         {
@@ -76,13 +64,6 @@ namespace UnityEngine
         public void SetParent(Transform parent, bool worldPositionStays = true)
         {
             Engine.Reparent(this, parent, worldPositionStays);
-        }
-
-        public int childCount => children.Count;
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         // A direct child by name (inactive ones too); "a/b" walks down.
@@ -149,7 +130,6 @@ namespace UnityEngine
         {
             local = source.local;
             localAngle = source.localAngle;
-            scale = source.scale;
         }
     }
 

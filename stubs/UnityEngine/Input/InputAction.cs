@@ -7,7 +7,9 @@ namespace UnityEngine.InputSystem
     public class InputAction
     {
         public string name;
+#pragma warning disable CS0649 // set only by JsonUtility, from src/Data/InputActions.json
         [SerializeField] private string binding;
+#pragma warning restore CS0649
 
         // Runtime state: never serialized, valid with zero values when the JSON reader skips constructors.
         [NonSerialized] internal InputActionMap map;
@@ -181,11 +183,6 @@ namespace UnityEngine.InputSystem
             public bool canceled
             {
                 get { return source != null && phase == Phase.Canceled; }
-            }
-
-            public InputAction action
-            {
-                get { return source; }
             }
 
             public T ReadValue<T>()

@@ -6,7 +6,9 @@ namespace UnityEngine.InputSystem
 {
     public class InputActionAsset : ScriptableObject
     {
+#pragma warning disable CS0649 // set only by JsonUtility, from src/Data/InputActions.json
         [SerializeField] private List<InputActionMap> maps;
+#pragma warning restore CS0649
 
         // name is "Map/Action" or just "Action" (first match over the maps in order).
         public InputAction FindAction(string name, bool throwIfNotFound = false)

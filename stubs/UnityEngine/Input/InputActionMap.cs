@@ -8,7 +8,9 @@ namespace UnityEngine.InputSystem
     public class InputActionMap
     {
         public string name;
+#pragma warning disable CS0649 // set only by JsonUtility, from src/Data/InputActions.json
         [SerializeField] private List<InputAction> actions;
+#pragma warning restore CS0649
 
         // Maps start enabled, as the project-wide actions do; "off" defaults to false even when
         // the JSON reader skips constructors.

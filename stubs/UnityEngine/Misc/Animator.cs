@@ -3,17 +3,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // Parameters are stored; nothing animates. Triggers lists every SetTrigger name in order (a stand-in reader).
+    // Parameters are stored; nothing animates.
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         private readonly List<string> triggers = new List<string>();
-
-        public IReadOnlyList<string> Triggers
-        {
-            get { return triggers; }
-        }
 
         public void SetTrigger(string name)
         {
@@ -34,12 +29,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value)
         {
             floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            return floats.TryGetValue(name, out value) ? value : 0f;
         }
     }
 }

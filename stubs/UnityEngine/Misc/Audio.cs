@@ -25,7 +25,6 @@ namespace UnityEngine
         public AudioResource resource
         {
             get { return m_Resource; }
-            set { m_Resource = value; }
         }
 
         public AudioClip clip
@@ -66,11 +65,6 @@ namespace UnityEngine
             }
             playing = true;
             Console.WriteLine("[Audio] " + gameObject.name + " plays " + m_Resource.name);
-        }
-
-        public void Stop()
-        {
-            playing = false;
         }
     }
 }

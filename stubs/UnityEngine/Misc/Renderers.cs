@@ -20,7 +20,6 @@ namespace UnityEngine
         public float pixelsPerUnit
         {
             get { return m_PixelsPerUnit; }
-            set { m_PixelsPerUnit = value; }
         }
     }
 

@@ -6,14 +6,7 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject { get; internal set; }
-        public Collider2D collider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
         // The other body's velocity less this one's, taken before the push-out.
         public Vector2 relativeVelocity { get; internal set; }
-
-        public Transform transform
-        {
-            get { return gameObject != null ? gameObject.transform : null; }
-        }
     }
 }

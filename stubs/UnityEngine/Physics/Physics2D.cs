@@ -307,8 +307,6 @@ namespace UnityEngine
                 Vector2 theirs = otherBody != null ? otherBody.stepVelocity : new Vector2(0f, 0f);
                 Collision2D collision = new Collision2D();
                 collision.gameObject = otherObject;
-                collision.collider = other;
-                collision.rigidbody = otherBody;
                 collision.relativeVelocity = new Vector2(theirs.x - mine.x, theirs.y - mine.y);
                 arg = collision;
             }

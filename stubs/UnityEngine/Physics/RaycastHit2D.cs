@@ -8,11 +8,6 @@ namespace UnityEngine
         public float distance { get; internal set; }
         public Vector2 point { get; internal set; }
 
-        public Rigidbody2D rigidbody
-        {
-            get { return collider != null ? collider.attachedRigidbody : null; }
-        }
-
         // The hit body's transform if the collider has one, else the collider's own.
         public Transform transform
         {

@@ -24,12 +24,6 @@ namespace UnityEngine
         // Kept so rotation can run past 360 as the scripts expect; re-read when the transform turns.
         private float angle;
 
-        public bool isKinematic
-        {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-
         public Vector2 position
         {
             get

@@ -3,11 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface ISelectHandler : IEventSystemHandler
+    public interface ISelectHandler
     {
         void OnSelect(BaseEventData eventData);
     }
@@ -16,10 +12,7 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem)
         {
-            this.eventSystem = eventSystem;
         }
-
-        internal EventSystem eventSystem { get; }
     }
 
     public class EventSystem : MonoBehaviour

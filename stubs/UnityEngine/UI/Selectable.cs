@@ -6,7 +6,6 @@ namespace UnityEngine.UI
     public class Selectable : Behaviour
     {
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Image m_Image;
 
         public bool interactable
         {
@@ -14,11 +13,10 @@ namespace UnityEngine.UI
             set { m_Interactable = value; }
         }
 
-        // Unless set, the Image on the same object.
+        // The Image on the same object.
         public Image image
         {
-            get { return m_Image != null ? m_Image : GetComponent<Image>(); }
-            set { m_Image = value; }
+            get { return GetComponent<Image>(); }
         }
     }
 
@@ -34,7 +32,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
     }
 

@@ -56,21 +56,7 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get => new Vector3(0f, 0f, ZAngle);
-            set => this = Euler(value.x, value.y, value.z);
         }
-
-        public static Quaternion operator *(Quaternion a, Quaternion b) => Euler(0f, 0f, a.ZAngle + b.ZAngle);
-
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            double r = q.ZAngle * Mathf.Deg2Rad;
-            float c = (float)Math.Cos(r);
-            float s = (float)Math.Sin(r);
-            return new Vector3(v.x * c - v.y * s, v.x * s + v.y * c, v.z);
-        }
-
-        public static bool operator ==(Quaternion a, Quaternion b) => Math.Abs(Mathf.DeltaAngle(a.ZAngle, b.ZAngle)) < 1e-3f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 
         public bool Equals(Quaternion other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
         public override bool Equals(object obj) => obj is Quaternion q && Equals(q);
