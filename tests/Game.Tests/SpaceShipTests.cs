@@ -171,6 +171,25 @@ namespace Game.Tests
             Assert.Equal("HDG: 0°", Play.Text("Heading"));
             Play.Wait(1.5f);
             Assert.False(WaitFor("Enemy Ship(s) Detected Nearby", 8));
+
+            Enter();
+            Play.Find("Asteroid 2").tag = "Teller";
+            Kit.Set(Play.Get<Asteroid>("Asteroid 2"), "mass", 1500f);
+            Put("Asteroid 2", -6, 10.4f);
+            Play.Find("Asteroid 3").tag = "Nobel";
+            Put("Asteroid 3", -10.4f, -6);
+            float teller = 0, nobel = 0;
+            for (int i = 0; i < 400 && (teller == 0 || nobel == 0); i++)
+            {
+                Play.Wait(0.02f);
+                foreach (var b in Blips())
+                {
+                    if (b.color.b == 1 && b.color.r == 0) teller = b.GetComponent<RectTransform>().sizeDelta.x;
+                    if (b.color.r == 1 && b.color.g > 0.9f && b.color.b < 0.1f) nobel = b.GetComponent<RectTransform>().sizeDelta.x;
+                }
+            }
+            Assert.Equal(1.5f * nobel, teller);
+            Assert.NotEqual(0, nobel);
         }
 
         private static Image[] Blips() => Engine.Objects
