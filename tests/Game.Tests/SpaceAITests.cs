@@ -80,10 +80,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BombBlastGrowsAndDamagesItsTarget()
+        public void BombSlowsDownAndItsBlastGrowsAndDamagesItsTarget()
         {
             var player = Enter("Banneker", "Striker 1", "Striker 2");
-            Put("Bomber", 6, 10);
+            Put("Bomber", 12, 24);
             GameObject bomb = null;
             for (int i = 0; i < 500 && bomb == null; i++)
             {
@@ -91,10 +91,17 @@ namespace Game.Tests
                 bomb = Clones("Bomb").FirstOrDefault();
             }
             Assert.NotNull(bomb);
+            var body = bomb.GetComponent<Rigidbody2D>();
+            Play.Wait(1);
+            var earlySpeed = body.linearVelocity.magnitude;
+            Play.Wait(2);
+            Assert.InRange(body.linearVelocity.magnitude, 0.01f, earlySpeed * 0.8f);
+
             var blast = bomb.transform.Find("Blast").GetComponent<CircleCollider2D>();
             var sprite = bomb.GetComponent<SpriteRenderer>();
             for (int i = 0; i < 300 && sprite.enabled; i++) Play.Wait(0.02f);
             Assert.InRange(blast.radius, 0.1f, 4);
+            Put("Player Ship", bomb.transform.position.x + 3, bomb.transform.position.y);
             Play.Wait(1);
             Assert.True(blast.radius >= 5);
             Assert.InRange(player.GetHealthPercent() * 100 % 25, 0.1f, 24.9f);

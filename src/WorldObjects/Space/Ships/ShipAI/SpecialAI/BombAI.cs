@@ -59,7 +59,7 @@ namespace WorldObjects.Space.Ships.ShipAI.SpecialAI
             {
                 // Speed falls linearly by originalSpeed/5 per second, reaching zero about 5 s
                 // after launch.
-                shipController.SetSpeed(shipData.GetSpeed() - originalSpeed * Time.deltaTime / detonateFrequency);
+                shipController.SetSpeed(originalSpeed - originalSpeed * (Time.time - originTime) / detonateFrequency);
             }
             else
             {
@@ -67,7 +67,7 @@ namespace WorldObjects.Space.Ships.ShipAI.SpecialAI
             }
             if (shipData.GetAngularSpeed() > 0)
             {
-                shipController.SetAngularSpeed(shipData.GetAngularSpeed() - originalAngularSpeed * Time.deltaTime / detonateFrequency);
+                shipController.SetAngularSpeed(originalAngularSpeed - originalAngularSpeed * (Time.time - originTime) / detonateFrequency);
             }
             else
             {
