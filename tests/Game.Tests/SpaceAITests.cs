@@ -144,15 +144,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StalkerCloaksAndShowsItselfToTrackersWhenHit()
+        public void StalkerCloaksAndShowsItselfWhenFiringOrHit()
         {
             Enter("Striker 1", "Striker 2");
+            Put("Banneker", 600, 600);
             var stalker = Play.Get<ShipAI>("Stalker");
-            var banneker = Play.Get<ShipAI>("Banneker");
             Assert.Equal("Cloaked", stalker.tag);
             Put("Stalker", -10, 25);
-            Put("Player Ship", 300, 300);
+            Put("Player Ship", -10, 31);
+            bool fired = false;
+            stalker.OnFire += () => fired = true;
+            for (int i = 0; i < 500 && !stalker.CompareTag("Enemy"); i++) Play.Wait(0.02f);
+            Assert.True(fired);
+            Assert.Equal(1, stalker.GetHealthPercent());
 
+            var banneker = Play.Get<ShipAI>("Banneker");
+            Put("Player Ship", 300, 300);
+            Put("Banneker", -10, 15);
+            for (int i = 0; i < 500 && !stalker.CompareTag("Cloaked"); i++) Play.Wait(0.02f);
             stalker.Damage(1);
             Play.Wait(1.5f);
             Assert.Equal("Enemy", stalker.tag);
