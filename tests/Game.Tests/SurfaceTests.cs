@@ -115,6 +115,12 @@ namespace Game.Tests
             Play.Wait(2f);
             Assert.InRange(Player.position.y, -0.05f, 0.05f);
             Assert.True(Play.Get<PlayerPhysicsController>("Player").IsGrounded() && animator.GetBool("grounded"));
+            // Turning while Move is held follows the new direction.
+            Play.Do("press Move -1 0");
+            Play.Wait(0.5f);
+            Play.Do("press Move 1 0");
+            Play.Wait(1.5f);
+            Assert.True(body.linearVelocity.x > 1f);
         }
 
         [Fact]

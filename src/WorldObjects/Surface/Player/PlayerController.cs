@@ -33,9 +33,10 @@ namespace WorldObjects.Surface.Player
             // Refreshes the action references, because OnEnable can run before PlayerInput's own
             // Awake.
             input.Awake();
-            // Move listens to both started and canceled. Physics reads the vector on started and
-            // zeroes it on canceled.
+            // Move listens to started, performed and canceled. Physics reads the vector on started
+            // and on each change while held, and zeroes it on canceled.
             input.GetMoveAction().started += physics.Move;
+            input.GetMoveAction().performed += physics.Move;
             input.GetMoveAction().canceled += physics.Move;
             input.GetJumpAction().started += physics.Jump;
             input.GetJumpAction().canceled += physics.CancelJump;
@@ -44,6 +45,7 @@ namespace WorldObjects.Surface.Player
         private void OnDisable()
         {
             input.GetMoveAction().started -= physics.Move;
+            input.GetMoveAction().performed -= physics.Move;
             input.GetMoveAction().canceled -= physics.Move;
             input.GetJumpAction().started -= physics.Jump;
             input.GetJumpAction().canceled -= physics.CancelJump;

@@ -270,7 +270,7 @@ namespace WorldObjects.Surface.Player
 
         public void Move(InputAction.CallbackContext context)
         {
-            if (context.started)
+            if (!context.canceled)
                 moveValue = context.ReadValue<Vector2>();
             else
                 moveValue = Vector2.zero;
