@@ -124,6 +124,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void JumpingAtALedgeGrabsItAndHangsThere()
+        {
+            Arrive();
+            var ledge = new GameObject("Ledge") { tag = "Ground" };
+            ledge.transform.position = new Vector2(1, 0.25f);
+            ledge.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 1.5f);
+            Play.Do("press Move 1 0", "press Jump");
+            Play.Wait(0.3f);
+            Play.Do("release Jump");
+            Play.Wait(1f);
+            float y = Player.position.y;
+            Play.Wait(1f);
+            Assert.True(Play.Get<Animator>("Player").GetBool("grab"));
+            Assert.InRange(Player.position.y, y - 0.01f, y + 0.01f);
+        }
+
+        [Fact]
         public void InteractPromptNamesTheNearestInteractable()
         {
             Arrive();

@@ -196,6 +196,7 @@ namespace WorldObjects.Surface.Player
                 grab = false;
             }
 
+            currentSpeedY -= g * Time.deltaTime;
             if (grab)
             {
                 cancelJump = false;
@@ -203,7 +204,6 @@ namespace WorldObjects.Surface.Player
                 // Keeps only upward speed while grabbing, so the player does not fall.
                 currentSpeedY = Mathf.Clamp(currentSpeedY, 0, currentSpeedY);
             }
-            currentSpeedY -= g * Time.deltaTime;
 
             currentSpeedX = Mathf.Clamp(currentSpeedX, -runSpeed, runSpeed);
             currentSpeedY = Mathf.Clamp(
