@@ -149,6 +149,8 @@ namespace Game.Tests
             Assert.Equal("Inspect-E", Play.Text("Input Tip"));
             WalkTo(-7.5f);
             Assert.Equal("Enter-E", Play.Text("Input Tip"));
+            WalkTo(0f);
+            Assert.False(Play.Find("Market Door Icon").activeSelf || Play.Find("Sign Icon").activeSelf);
         }
 
         [Fact]

@@ -75,6 +75,7 @@ namespace WorldObjects.Surface.Player
             // strictly nearer object replaces the current one.
             var maxDistance = maximumInteractionDistance;
 
+            GameObject lastClosest = closestInteractable;
             closestInteractable = null;
             for (int i = 0; i < interactionCollider.GetContacts(findCollider); i++)
             {
@@ -101,12 +102,15 @@ namespace WorldObjects.Surface.Player
 
             interactAction = InputSystem.actions.FindAction("Interact", true);
             // Every touching interactable gets SetClose each frame, so exactly one of them, or
-            // none, is flagged true.
+            // none, is flagged true. The last closest one is released too, in case it no longer
+            // touches.
             foreach(IInteractable interactable in physicalInteractables)
             {
                 bool closest = interactable.GetGameObject() == closestInteractable;
                 interactable.SetClose(closest);
             }
+            if (lastClosest != null && lastClosest != closestInteractable)
+                lastClosest.GetComponent<IInteractable>().SetClose(false);
 
             if (closestInteractable != null && closestInteractable.GetComponent<IInteractable>().IsInteractable())
                 interactInput.SetText(closestInteractable.GetComponent<IInteractable>().GetInteractText());
