@@ -38,9 +38,10 @@ namespace WorldObjects.Surface
                 // current state.
                 dialogue = dialogueManager.GetCharacterDialogue(characterName);
 
-                // With no dialogue for this character, Interact does nothing.
+                // With no dialogue for this character, the icon hides and Interact does nothing.
                 if (dialogue == null)
                 {
+                    interactIcon.SetActive(false);
                     return;
                 }
                 
