@@ -98,7 +98,7 @@ namespace WorldObjects.Surface
 
             activeStop += stopDirection;
 
-            audioSource.clip = hoverClip;
+            audioSource.clip = stopClip;
             audioSource.Play();
         }
 
