@@ -21,11 +21,6 @@ namespace WorldObjects.Surface.Player
             comment = gameObject.GetComponent<PlayerCommentDisplay>();
             input = gameObject.GetComponent<PlayerInput>();
             physics = gameObject.GetComponent<PlayerPhysicsController>();
-
-            // These are subscribed in Awake but removed in OnDisable, so after a disable and
-            // re-enable the comments no longer follow sprint or lift events.
-            physics.OnSprint += comment.DisplaySprintComment;
-            physics.OnPlatformLift += comment.DisplayLiftComment;
         }
 
         private void OnEnable()
@@ -40,6 +35,8 @@ namespace WorldObjects.Surface.Player
             input.GetMoveAction().canceled += physics.Move;
             input.GetJumpAction().started += physics.Jump;
             input.GetJumpAction().canceled += physics.CancelJump;
+            physics.OnSprint += comment.DisplaySprintComment;
+            physics.OnPlatformLift += comment.DisplayLiftComment;
         }
 
         private void OnDisable()
