@@ -84,10 +84,9 @@ namespace WorldObjects.Surface.Player
                 {
                     physicalInteractables = physicalInteractables.Append(interactable).ToList();
 
-                    // Adds this object's own collider offset to the target position, not the
-                    // target's collider offset.
+                    // Measured from the player to the centre of the target's collider.
                     Vector2 diff = (Vector2)findCollider[i].gameObject.transform.position
-                        + gameObject.GetComponent<Collider2D>().offset
+                        + findCollider[i].offset
                         - (Vector2)playerTransform.position;
                     float distance = diff.magnitude;
 
