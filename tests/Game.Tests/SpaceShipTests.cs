@@ -141,6 +141,7 @@ namespace Game.Tests
                 Play.Text("Speed Value"), Play.Text("Ammo Count"), Play.Text("Ammo Capacity")));
             Assert.Equal(new[] { 1f, 1f, 1f, 0f, 0f }, Enumerable.Range(1, 5).Select(i => Play.Get<Image>("Round " + i).color.a));
 
+            Ship.GetMagazine().SetClipSize(7); // more rounds than icons: the readouts and alerts go on
             Ship.GetResourceData().ConsumeEnergy(85);
             Play.Wait(0.1f);
             Assert.Equal("Low Battery: [15%]", Notice);

@@ -21,8 +21,8 @@ namespace Systems.SpaceHUDSystem.ShipInfoSystem
 
 
         /// <summary>
-        /// Called every frame. Having fewer icons than rounds only logs a warning here, but
-        /// UpdateDisplay then indexes past the end of the icon list.
+        /// Called every frame. Having fewer icons than rounds logs a warning, and the rounds past
+        /// the last icon are not shown.
         /// </summary>
         public void UpdateAmmo(int count, int capacity, Magazine _magazine)
         {
@@ -42,6 +42,7 @@ namespace Systems.SpaceHUDSystem.ShipInfoSystem
             int i = 0;
             foreach (var round in magazine.GetRounds())
             {
+                if (i == roundImages.Count) break;
                 // Color takes 0–1 channels, so 255 clamps to full. Rounds show white normally and
                 // red while the magazine is slowed.
                 var red = (magazine.IsSlowed()) ? 0 : 255;
