@@ -193,6 +193,33 @@ namespace Game.Tests
             Assert.NotEqual(0, nobel);
         }
 
+        [Fact]
+        public void FastRadarAlertsAgainAfterAClearSweepAndBlipsLiveTheirShareOfTheSweep()
+        {
+            Enter();
+            var radar = Play.Get<RadarDisplay>("Radar");
+            Kit.Set(radar, "sweepAngularSpeed", 0.5f);
+            Kit.Set(radar, "blipLifeTimePercent", 2f);
+            Put("Striker 1", -10.4f, 6);
+            Assert.True(WaitFor("Enemy Ship(s) Detected Nearby", 2.5f));
+            Play.Find("Striker 1").SetActive(false);
+            Play.Wait(3);
+            Assert.Contains(Blips(), b => b.color.g == 0);
+            Play.Wait(1.5f);
+            Assert.DoesNotContain(Blips(), b => b.color.g == 0);
+            Put("Striker 1", -10.4f, 6);
+            Assert.True(WaitFor("Enemy Ship(s) Detected Nearby", 2.5f));
+
+            Kit.Set(radar, "sweepAngularSpeed", -0.5f);
+            Play.Find("Asteroid 2").tag = "Teller";
+            Put("Asteroid 2", -0.5f, Ship.transform.position.y + 12);
+            Play.Wait(2.5f);
+            Assert.Contains(Blips(), b => b.color.r == 0);
+            Play.Find("Asteroid 2").SetActive(false);
+            Play.Wait(4.5f);
+            Assert.DoesNotContain(Blips(), b => b.color.r == 0);
+        }
+
         private static Image[] Blips() => Engine.Objects
             .Where(o => o.activeInHierarchy && o.GetComponent<BlipRenderer>() != null).Select(o => o.GetComponent<Image>()).ToArray();
 

@@ -18,7 +18,8 @@ namespace Systems.SpaceHUDSystem.RadarSystem
         public event ShipNotificationDisplay.NotificationEvent OnEnemyDetected;
         [Header("Config")] [SerializeField] private float sweepResolution = 5f;
         /// <summary>
-        /// Multiplied by sweepAngularSpeed to give the blip fade rate passed to BlipRenderer.
+        /// Divides the sweep rate to give the blip fade rate passed to BlipRenderer, so 1 makes a
+        /// blip last one sweep period and 2 makes it last two.
         /// </summary>
         [SerializeField, Tooltip("Duration of blip life time as percentage of the sweep period")] private float blipLifeTimePercent = 1f;
 
@@ -75,10 +76,9 @@ namespace Systems.SpaceHUDSystem.RadarSystem
             // C# modulo keeps the sign, so a negative speed gives angles between -360 and 0.
             sweepAngle %= 360; //Clamp to +-360
             radarImage.rotation = Quaternion.Euler(0, 0, sweepAngle); //Add rotation to radarDisplay
-            // A sweep counts as new only while the angle sits within 1 degree of zero; a step
-            // larger than about 2 degrees per tick can skip that window and leave the alert flags
-            // unreset.
-            newSweep = Math.Abs(sweepAngle) <= 1f;
+            // A sweep counts as new on the step that brings the angle back within one step of
+            // zero, so a fast sweep cannot skip it.
+            newSweep = Math.Abs(sweepAngle) <= Math.Abs(sweepAngularSpeed * 360f * Time.deltaTime);
         }
 
         void UpdatePointer()
@@ -157,7 +157,7 @@ namespace Systems.SpaceHUDSystem.RadarSystem
                     }
 
                     //Spawn BLip Trail
-                    float lifeTime = sweepAngularSpeed * blipLifeTimePercent;
+                    float lifeTime = Math.Abs(sweepAngularSpeed) / blipLifeTimePercent;
                     
                     GameObject renderObj = Instantiate(blipPrefab, Vector3.zero, Quaternion.identity);
                     renderObj.transform.SetParent(background.transform);
