@@ -126,6 +126,7 @@ namespace Game.Tests
             Assert.Equal("Weapon Systems Offline", Notice);
             Assert.True(WaitFor("Weapon Systems Online", 4));
 
+            Play.Wait(0.5f);
             Ship.GetResourceData().SetProjectileCount(0);
             Play.Do("press Fire");
             Play.Wait(0.1f);

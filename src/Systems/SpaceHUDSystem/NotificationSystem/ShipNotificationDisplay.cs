@@ -31,10 +31,9 @@ namespace Systems.SpaceHUDSystem.NotificationSystem
                     if (!notification.IsIdentical(activeNotification))
                         return false;
                 }
-                // Timing restarts only when a notice replaces an active one; the first notice
-                // leaves the timestamp untouched.
-                notificationTime = Time.time;
             }
+            // Timing restarts with every notice shown, the first one included.
+            notificationTime = Time.time;
 
             // Stops the previous display coroutine so it cannot clear the new text when it
             // finishes.
