@@ -37,10 +37,9 @@ namespace Systems.CameraSystem
 
         void Update()
         {
-            // Below 10% health the amplitude is pinned at 2 and the pulse is not advanced, so the
-            // camera keeps shaking at whatever gain was last set.
+            // Below 10% health every pulse runs at amplitude 2.
             if (playerShip.GetHealthPercent() < .1) impulseAmplitude = 2f;
-            else UpdateImpulse();
+            UpdateImpulse();
         }
 
         /// <summary>
@@ -65,9 +64,9 @@ namespace Systems.CameraSystem
             if (impulseTimer < impulseDuration)
             {
                 impulseTimer += Time.deltaTime;
-                // Snapping to the end within 0.2s makes the sine land exactly on zero, so the
+                // Snapping to the end within one frame makes the sine land exactly on zero, so the
                 // shake settles instead of stopping at a small leftover gain.
-                if (Mathf.Abs(impulseTimer - impulseDuration) < .2f) // if the timer is close to the end of the duration
+                if (Mathf.Abs(impulseTimer - impulseDuration) < Time.deltaTime) // if the timer is close to the end of the duration
                 {
                     impulseTimer = impulseDuration; // set amplitude to be 0
                 }
