@@ -2,6 +2,7 @@ using Systems.CoreSystem.GameManagers.SpaceManager;
 using Systems.SpaceHUDSystem.NotificationSystem;
 using UnityEngine;
 using UnityEngine.Serialization;
+using WorldObjects.Space.Ships;
 using WorldObjects.Space.Ships.PlayerShip;
 using WorldObjects.Space.Ships.PlayerShip.Magazine;
 using Systems.AudioSystem;
@@ -30,13 +31,16 @@ namespace Systems.SpaceHUDSystem.ShipInfoSystem
 
 
         PlayerShip playerShip;
-        private void OnDisable()
+        private Ship.EventHandler damageHandler;
+
+        /// <summary>
+        /// Subscriptions are made once in Start, so they are removed only on destroy.
+        /// </summary>
+        private void OnDestroy()
         {
             playerShip.OnTargetAcquired -= DispatchTargetAcquired;
             playerShip.OnTargetLost -= DispatchTargetLost;
-            // Removes the delegate value currently held, which may not be the one added in Start
-            // if the field changed since.
-            playerShip.OnDamage -= healthDisplay.DisplayEventHandler;
+            playerShip.OnDamage -= damageHandler;
             playerShip.GetMagazine().OnMagazineEnabled -= DispatchMagazineEnabled;
             playerShip.GetMagazine().OnMagazineDisabled -= DispatchMagazineDisabled;
             playerShip.GetResourceData().OnAmmoDepleted -= DispatchAmmoDepleted;
@@ -51,9 +55,10 @@ namespace Systems.SpaceHUDSystem.ShipInfoSystem
             playerShip = SpaceManager.instance.GetPlayerShip();
             playerShip.OnTargetAcquired += DispatchTargetAcquired;
             playerShip.OnTargetLost += DispatchTargetLost;
-            // Copies healthDisplay's handler as it is now. HealthDisplay.OnEnable must have run
-            // before this for damage to animate.
-            playerShip.OnDamage += healthDisplay.DisplayEventHandler;
+            // Copies healthDisplay's handler as it is now, and keeps the copy to remove it later.
+            // HealthDisplay.OnEnable must have run before this for damage to animate.
+            damageHandler = healthDisplay.DisplayEventHandler;
+            playerShip.OnDamage += damageHandler;
             playerShip.GetMagazine().OnMagazineEnabled += DispatchMagazineEnabled;
             playerShip.GetMagazine().OnMagazineDisabled += DispatchMagazineDisabled;
             playerShip.GetResourceData().OnAmmoDepleted += DispatchAmmoDepleted;
