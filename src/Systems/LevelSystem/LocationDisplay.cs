@@ -108,7 +108,7 @@ namespace Systems.LevelSystem
             else //finish stage of display
             {
                 tmpText.color = new Color(tmpText.color.r, tmpText.color.g, tmpText.color.b, 0);
-                displayRequested = false; //display done
+                displaying = false; //display done
             }
         }
         /// <summary>
