@@ -16,8 +16,7 @@ namespace Systems.ShopSystem
     
         public List<ShopListing> GetListings()
         {
-            // A mismatch only logs a warning; fewer prices than listings will still index out of
-            // range in the loop.
+            // A mismatch logs a warning; listings past the last price are left out.
             if (listings.Count != prices.Count)
             {
                 Debug.LogWarning("Unequal number of prices and listings");
@@ -26,10 +25,11 @@ namespace Systems.ShopSystem
             int i = 0;
             foreach (ShopListing listing in listings)
             {
+                if (i == prices.Count) break;
                 listing.SetCost(prices[i]);
                 ++i;
             }
-            return listings;
+            return listings.GetRange(0, i);
          }
 
         public void Reset()
