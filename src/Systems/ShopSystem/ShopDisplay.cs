@@ -103,11 +103,13 @@ namespace Systems.ShopSystem
             if (shopListings.Count == 0)
             {
                 Debug.LogError("Empty Listings");
+                vendor.Return(this);
                 return;
             }
             if (shopSlots.Count == 0)
             {
                 Debug.LogError("Empty Slots");
+                vendor.Return(this);
                 return;
             }
             Debug.Log("" + shopListings.Count + " Listings Obtained");
