@@ -41,11 +41,10 @@ namespace Systems.MissionSystem
                 foreach (Mission oldMission in missions)
                 {
                     Debug.Log("Unsubscribing from Mission " + oldMission.GetTitle());
-                    // OnStatusChange is never removed here, so old missions keep calling
-                    // DispatchChange.
                     oldMission.OnMissionBegun -= display.DispatchMissionStart;
                     oldMission.OnMissionUpdated -= display.DispatchMissionUpdate;
                     oldMission.OnMissionComplete -= display.DispatchMissionComplete;
+                    oldMission.OnStatusChange -= DispatchChange;
                 }
             }
 
