@@ -126,6 +126,7 @@ namespace Game.Tests
             Assert.Equal("Weapon Systems Offline", Notice);
             Assert.True(WaitFor("Weapon Systems Online", 4));
 
+            Play.Wait(0.5f);
             Ship.GetResourceData().SetProjectileCount(0);
             Play.Do("press Fire");
             Play.Wait(0.1f);
@@ -141,6 +142,7 @@ namespace Game.Tests
                 Play.Text("Speed Value"), Play.Text("Ammo Count"), Play.Text("Ammo Capacity")));
             Assert.Equal(new[] { 1f, 1f, 1f, 0f, 0f }, Enumerable.Range(1, 5).Select(i => Play.Get<Image>("Round " + i).color.a));
 
+            Ship.GetMagazine().SetClipSize(7); // more rounds than icons: the readouts and alerts go on
             Ship.GetResourceData().ConsumeEnergy(85);
             Play.Wait(0.1f);
             Assert.Equal("Low Battery: [15%]", Notice);
@@ -190,6 +192,33 @@ namespace Game.Tests
             }
             Assert.Equal(1.5f * nobel, teller);
             Assert.NotEqual(0, nobel);
+        }
+
+        [Fact]
+        public void FastRadarAlertsAgainAfterAClearSweepAndBlipsLiveTheirShareOfTheSweep()
+        {
+            Enter();
+            var radar = Play.Get<RadarDisplay>("Radar");
+            Kit.Set(radar, "sweepAngularSpeed", 0.5f);
+            Kit.Set(radar, "blipLifeTimePercent", 2f);
+            Put("Striker 1", -10.4f, 6);
+            Assert.True(WaitFor("Enemy Ship(s) Detected Nearby", 2.5f));
+            Play.Find("Striker 1").SetActive(false);
+            Play.Wait(3);
+            Assert.Contains(Blips(), b => b.color.g == 0);
+            Play.Wait(1.5f);
+            Assert.DoesNotContain(Blips(), b => b.color.g == 0);
+            Put("Striker 1", -10.4f, 6);
+            Assert.True(WaitFor("Enemy Ship(s) Detected Nearby", 2.5f));
+
+            Kit.Set(radar, "sweepAngularSpeed", -0.5f);
+            Play.Find("Asteroid 2").tag = "Teller";
+            Put("Asteroid 2", -0.5f, Ship.transform.position.y + 12);
+            Play.Wait(2.5f);
+            Assert.Contains(Blips(), b => b.color.r == 0);
+            Play.Find("Asteroid 2").SetActive(false);
+            Play.Wait(4.5f);
+            Assert.DoesNotContain(Blips(), b => b.color.r == 0);
         }
 
         private static Image[] Blips() => Engine.Objects
