@@ -225,6 +225,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SkippingRaysLineShowsHisOptionsAndAnotherDialogueTakesThemAway()
+        {
+            Random.InitState(1);
+            Play.Fresh("Sen Salavan_Market");
+            WalkTo(3f);
+            Interact(1.3f);
+            Play.Do("click Continue");
+            Play.Wait(0.1f);
+            Assert.Equal("New face! I'm Ray. Ice, metals, spice, whatever floats by, I trade it.", Said);
+            Assert.Equal(("Leave", "Buy"), (Play.Text("Continue Label"), Play.Text("Option 1")));
+            Assert.True(Play.Find("Option 1").activeSelf);
+
+            Systems.CoreSystem.GameManagers.GameManager.GetGameManager().GetDialogueManager().DisplayDialogue("SALAVAN_SIGN");
+            Play.Wait(3f);
+            Assert.False(Play.Find("Option 1").activeSelf);
+            Assert.Equal("Finish", Play.Text("Continue Label"));
+        }
+
+        [Fact]
         public void DoorsLeadToTheMarketAndBackSavingOnTheWay()
         {
             Arrive();

@@ -120,7 +120,7 @@ namespace Systems.DialogueSystem
         private void UpdateFinish()
         {
             // Runs once per dialogue, when the queue is empty and the last line has been typed;
-            // isFinished is cleared again in EndDialogue.
+            // isFinished is cleared again in StartDialogue and EndDialogue.
             if (dialogueQueue?.Count == 0 && typing == false && !isFinished) //enable continue button if displaying last line
             {
                 isFinished = true;
@@ -244,10 +244,17 @@ namespace Systems.DialogueSystem
         //DIALOGUE METHODS
         private void DequeLine() //pop next line
         {
-            // Clicking with no lines left ends the dialogue.
+            // Clicking with no lines left ends the dialogue, except that skipping the last line of
+            // an option dialogue types it out whole, so the finish step shows the options.
             if (dialogueQueue?.Count > 0)
             {
                 DisplayLine(dialogueQueue?.Dequeue()); //display next line
+            }
+            else if (typing && optionDialogue && !isFinished)
+            {
+                StopAllCoroutines();
+                dialogueText.text = activeDialogue.GetLines()[activeDialogue.GetLines().Count - 1].GetText();
+                typing = false;
             }
             else
             {
@@ -303,13 +310,21 @@ namespace Systems.DialogueSystem
                 // zero or less resume on the next frame.
                 yield return new WaitForSeconds(typeTime - Time.deltaTime);
             }
-            // Cleared only when typing finishes; StopAllCoroutines leaves it true.
+            // Cleared when typing finishes or DequeLine skips the last line; StopAllCoroutines
+            // alone leaves it true.
             typing = false;
         }
 
         public void StartDialogue(Dialogue _dialogue) //IMPORTANT: method to start up a dialogue
         {
             isActive = true;
+            // A finished option dialogue that was not ended gives up its end handler and options.
+            if (isFinished && optionDialogue)
+            {
+                OnEnd -= requester.DispatchEnd;
+                HideOptionButtons();
+            }
+            isFinished = false;
             // Resets the option mode, so SetRequester must be called after StartDialogue for
             // option dialogues.
             optionDialogue = false;
