@@ -26,6 +26,11 @@ namespace Game.Tests
             Assert.Equal("0.1.0", written.GetVersion());
             Assert.Equal(4, written.GetSaveSlotData().Count);
             Assert.All(meta.GetSaveSlotData(), slot => Assert.True(slot.IsEmpty()));
+
+            // An empty meta file, as an interrupted first write leaves it, is written afresh.
+            File.WriteAllText(MetaFile, "");
+            Assert.Equal(4, NewSaveManager().GetMetaData().GetSaveSlotData().Count);
+            Assert.Contains("0.1.0", File.ReadAllText(MetaFile));
         }
 
         [Fact]
@@ -61,6 +66,12 @@ namespace Game.Tests
             Assert.Equal(125, slot.GetMoney());
             Assert.Equal("Sen Salavan_Market", slot.GetLevelName());
             Assert.Equal("2 M", slot.GetPlayTime().ToString());
+
+            // Picking another slot saves to that slot's file, beside its summary.
+            loaded.SetActiveIndex(3);
+            loaded.SaveActiveSaveData();
+            Assert.True(File.Exists(Play.SaveFile(3)));
+            Assert.Equal(125, loaded.GetMetaData().GetSaveSlotData()[3].GetMoney());
         }
 
         [Fact]
@@ -72,12 +83,23 @@ namespace Game.Tests
             File.WriteAllText(MetaFile, JsonUtility.ToJson(old));
             Directory.CreateDirectory(Path.GetDirectoryName(Play.SaveFile(1)));
             File.WriteAllText(Play.SaveFile(1), "{}");
+            File.WriteAllText(Play.SaveFile(3), "{}");
 
-            var meta = NewSaveManager().GetMetaData();
+            var saveManager = NewSaveManager();
+            var meta = saveManager.GetMetaData();
 
             Assert.False(File.Exists(Play.SaveFile(1)));
+            Assert.False(File.Exists(Play.SaveFile(3)));
             Assert.Equal("0.1.0", meta.GetVersion());
             Assert.Equal(0, meta.GetSaveIndex());
+            Assert.Contains("0.1.0", File.ReadAllText(MetaFile));
+            saveManager.LoadActiveSaveData();
+            Assert.True(File.Exists(Play.SaveFile(0)) && !File.Exists(Play.SaveFile(1)));
+
+            // Without a save folder there is no slot file to delete, and the meta data is still wiped.
+            Play.Fresh();
+            File.WriteAllText(MetaFile, JsonUtility.ToJson(old));
+            Assert.Equal("0.1.0", NewSaveManager().GetMetaData().GetVersion());
             Assert.Contains("0.1.0", File.ReadAllText(MetaFile));
         }
 

@@ -37,13 +37,14 @@ namespace Systems.SaveSystem
         /// <summary>
         /// Slot file path, e.g. index 2 gives
         /// "&lt;persistentDataPath&gt;/Save_Files/Save_Data2.json". It reads saveIndex, which Awake
-        /// sets only when the meta file already exists.
+        /// takes from an existing meta file and SetActiveIndex sets.
         /// </summary>
         private string saveFilePath => saveDirectoryPath + SaveFilePrefix + saveIndex + FileExtension;
 
         private void Awake()
         {
-            if (!File.Exists(metaFilePath))
+            // An empty meta file, left by an interrupted first write, is made afresh as well.
+            if (!File.Exists(metaFilePath) || new FileInfo(metaFilePath).Length == 0)
             {
                 // The handle from File.Create is closed at once, so the WriteAllText in
                 // SaveMetaData can open the file.
@@ -55,8 +56,7 @@ namespace Systems.SaveSystem
             else
             {
                 metaData = LoadMetaData();
-                // saveIndex is taken from the meta file only here; SetActiveIndex changes the meta
-                // data but leaves this field as it is.
+                // saveIndex is taken from the meta file here; SetActiveIndex changes both.
                 saveIndex = metaData.GetSaveIndex();
             }
 
@@ -91,20 +91,27 @@ namespace Systems.SaveSystem
         {
             Debug.LogWarning("Version Mismatch Between Current Build version " + Application.version + " and Save Data Version " + metaData.GetVersion());
             Debug.Log("Deleting Save Data...");
-            // Only the file of the current saveIndex is deleted; files of other slots stay on
-            // disk.
-            File.Delete(saveFilePath);
+            // Every slot's file is deleted, so no slot keeps a save that the new meta data lists
+            // as empty. Without the save folder there is nothing to delete.
+            if (Directory.Exists(saveDirectoryPath))
+            {
+                for (int i = 0; i < MetaData.saveFileCount; i++)
+                {
+                    File.Delete(saveDirectoryPath + SaveFilePrefix + i + FileExtension);
+                }
+            }
             File.Delete(metaFilePath);
             File.Create(metaFilePath).Close();
             Debug.Log("Creating Meta File At: " + metaFilePath);
             metaData = new MetaData(Application.version);
+            saveIndex = metaData.GetSaveIndex();
             SaveMetaData();
         }
 
         private MetaData LoadMetaData()
         {
             string readAllText = File.ReadAllText(metaFilePath);
-            // An empty meta file gives null, and Awake then calls GetVersion on it.
+            // An empty meta file gives null; Awake makes a new meta file instead of reading one.
             if (readAllText.Length == 0) return null;
 
             return JsonUtility.FromJson<MetaData>(readAllText);
@@ -147,6 +154,7 @@ namespace Systems.SaveSystem
 
         public void SetActiveIndex(int index)
         {
+            saveIndex = index;
             metaData.SetSaveIndex(index);
             SaveMetaData();
         }
