@@ -99,6 +99,11 @@ namespace Game.Tests
             Assert.False(File.Exists(Play.SaveFile(0)));
             Assert.Equal("New Game", Play.Text("Slot 1 Name"));
             Assert.False(Play.Find("Slot 1 Delete").activeSelf);
+
+            // A delete button hidden and shown again still opens the pop-up.
+            Play.Find("Slot 1 Delete").SetActive(true);
+            Play.Do("click Slot 1 Delete");
+            Assert.Equal(1, Play.Get<CanvasGroup>("Confirm Pop-Up").alpha);
         }
 
         [Fact]

@@ -12,14 +12,14 @@ namespace Systems.UISystem
 
         private  Button button;
 
-        private void Start()
+        private void OnEnable()
         {
             button = gameObject.GetComponent<Button>();
             button.onClick.AddListener(Transition);
         }
 
         /// <summary>
-        /// Fetches the button again in case Start never ran.
+        /// Fetches the button again, as OnEnable does.
         /// </summary>
         private void OnDisable()
         {

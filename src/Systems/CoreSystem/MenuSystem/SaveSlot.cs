@@ -101,10 +101,12 @@ namespace Systems.CoreSystem.MenuSystem
         }
 
         /// <summary>
-        /// Deletes the slot in the save manager, then redraws so the slot shows as empty.
+        /// Deletes the slot in the save manager, then redraws so the slot shows as empty. Unhooks
+        /// this slot from the shared buttons, as Cancel does.
         /// </summary>
         private void Confirm()
         {
+            Cancel();
             MenuManager.instance.GetSaveManager().DeleteFromIndex(index);
             CoreManager.GetCoreManager().GetAudioManager().PlayClip(Systems.AudioSystem.AudioID.UI_DELETE);
             UpdateSlot();
