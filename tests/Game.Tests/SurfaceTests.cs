@@ -332,12 +332,13 @@ namespace Game.Tests
             inventory.AddStockItem(ItemType.METALS, 5);
             Play.Wait(0.25f);
             Assert.Contains(Play.Text("Item Indicator 3 Amount"), new[] { "x2", "x3", "x4", "x5" });
+            inventory.AddStockItem(ItemType.ICE, 1); // every indicator is busy: no pop-up
             Play.Wait(0.5f);
             Assert.Equal(("+5", "x6"), (Play.Text("Item Indicator 3 Increase"), Play.Text("Item Indicator 3 Amount")));
             Play.Wait(1.5f);
             inventory.AddStockItem(ItemType.IYRA, -30);
             Assert.Equal(("-30", "x70"), (Play.Text("Item Indicator 1 Increase"), Play.Text("Item Indicator 1 Amount")));
-            Assert.Equal((6, 70), (inventory.GetItemCount(ItemType.METALS), inventory.GetItemCount(ItemType.IYRA)));
+            Assert.Equal((5, 6, 70), (inventory.GetItemCount(ItemType.ICE), inventory.GetItemCount(ItemType.METALS), inventory.GetItemCount(ItemType.IYRA)));
         }
 
         [Fact]
