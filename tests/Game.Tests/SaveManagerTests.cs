@@ -31,6 +31,13 @@ namespace Game.Tests
             File.WriteAllText(MetaFile, "");
             Assert.Equal(4, NewSaveManager().GetMetaData().GetSaveSlotData().Count);
             Assert.Contains("0.1.0", File.ReadAllText(MetaFile));
+            // So is an empty save file.
+            Directory.CreateDirectory(Path.GetDirectoryName(Play.SaveFile(0)));
+            File.WriteAllText(Play.SaveFile(0), "");
+            var saveManager = NewSaveManager();
+            saveManager.LoadActiveSaveData();
+            Assert.NotNull(saveManager.GetActiveSaveData());
+            Assert.Contains("levelName", File.ReadAllText(Play.SaveFile(0)));
         }
 
         [Fact]

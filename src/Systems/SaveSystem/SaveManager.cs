@@ -125,7 +125,8 @@ namespace Systems.SaveSystem
                 Directory.CreateDirectory(saveDirectoryPath);
             }
 
-            if (!File.Exists(saveFilePath))
+            // An empty save file, left by an interrupted first write, is made afresh as well.
+            if (!File.Exists(saveFilePath) || new FileInfo(saveFilePath).Length == 0)
             {
                 Debug.Log("Creating Save File At: " + saveFilePath);
                 File.Create(saveFilePath).Close();
@@ -136,8 +137,8 @@ namespace Systems.SaveSystem
             else
             {
                 string readAllText = File.ReadAllText(saveFilePath);
-                // An empty save file leaves activeSave as it was, so the previous slot's data
-                // stays active.
+                // An empty save file would leave activeSave as it was; the branch above makes a
+                // new one instead.
                 if(readAllText.Length == 0) return;
                 SaveData saveData = JsonUtility.FromJson<SaveData>(readAllText);
 
