@@ -250,6 +250,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SkippingRaysLineShowsHisOptionsAndAnotherDialogueTakesThemAway()
+        {
+            Random.InitState(1);
+            Play.Fresh("Sen Salavan_Market");
+            WalkTo(3f);
+            Interact(1.3f);
+            Play.Do("click Continue");
+            Play.Wait(0.1f);
+            Assert.Equal("New face! I'm Ray. Ice, metals, spice, whatever floats by, I trade it.", Said);
+            Assert.Equal(("Leave", "Buy"), (Play.Text("Continue Label"), Play.Text("Option 1")));
+            Assert.True(Play.Find("Option 1").activeSelf);
+
+            Systems.CoreSystem.GameManagers.GameManager.GetGameManager().GetDialogueManager().DisplayDialogue("SALAVAN_SIGN");
+            Play.Wait(3f);
+            Assert.False(Play.Find("Option 1").activeSelf);
+            Assert.Equal("Finish", Play.Text("Continue Label"));
+        }
+
+        [Fact]
         public void DoorsLeadToTheMarketAndBackSavingOnTheWay()
         {
             Arrive();
@@ -338,12 +357,13 @@ namespace Game.Tests
             inventory.AddStockItem(ItemType.METALS, 5);
             Play.Wait(0.25f);
             Assert.Contains(Play.Text("Item Indicator 3 Amount"), new[] { "x2", "x3", "x4", "x5" });
+            inventory.AddStockItem(ItemType.ICE, 1); // every indicator is busy: no pop-up
             Play.Wait(0.5f);
             Assert.Equal(("+5", "x6"), (Play.Text("Item Indicator 3 Increase"), Play.Text("Item Indicator 3 Amount")));
             Play.Wait(1.5f);
             inventory.AddStockItem(ItemType.IYRA, -30);
             Assert.Equal(("-30", "x70"), (Play.Text("Item Indicator 1 Increase"), Play.Text("Item Indicator 1 Amount")));
-            Assert.Equal((6, 70), (inventory.GetItemCount(ItemType.METALS), inventory.GetItemCount(ItemType.IYRA)));
+            Assert.Equal((5, 6, 70), (inventory.GetItemCount(ItemType.ICE), inventory.GetItemCount(ItemType.METALS), inventory.GetItemCount(ItemType.IYRA)));
         }
 
         [Fact]
