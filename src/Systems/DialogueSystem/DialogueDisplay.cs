@@ -282,13 +282,15 @@ namespace Systems.DialogueSystem
             isFinished = false;
 
             // Option dialogues keep the panel open so a handler can continue; only plain dialogues
-            // hide it.
+            // hide it. The handler is taken off and the options hidden before it runs, so a
+            // handler that starts another option dialogue keeps that dialogue's handler and options.
             if (optionDialogue)
             {
-                OnEnd?.Invoke(this);
+                OptionHandler onEnd = OnEnd;
                 OnEnd -= requester.DispatchEnd;
 
                 HideOptionButtons();
+                onEnd?.Invoke(this);
             }
             else
             {
