@@ -211,6 +211,7 @@ namespace Game.Tests
         {
             Random.InitState(5);
             Enter();
+            Ship.GetMovementController().SetCurrentSpeed(0);
             Put("Asteroid 1", 0, 2.5f);
             Play.Wait(0.1f);
             Assert.Equal("Mine-E", Play.Text("Input Tip"));
@@ -229,6 +230,14 @@ namespace Game.Tests
             Assert.Equal((4, 1, 1), (inventory.GetItemCount(ItemType.ICE), inventory.GetItemCount(ItemType.METALS),
                 SpaceManager.instance.GetActiveSaveData().GetAsteroidsMined()));
             Assert.Equal("+4", Play.Text("Item Indicator 1 Increase"));
+
+            Put("Asteroid 2", Ship.transform.position.x, Ship.transform.position.y - 2.5f);
+            Play.Wait(0.1f);
+            Play.Do("press Interact", "press Move 0 1");
+            Play.Wait(1);
+            Play.Do("release Move", "release Interact");
+            Play.Wait(5);
+            Assert.True(Play.Find("Asteroid 2"));
         }
 
         [Fact]

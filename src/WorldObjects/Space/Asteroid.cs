@@ -109,8 +109,10 @@ namespace WorldObjects.Space
         public void SetClose(bool _isClose)
         {
             // Closeness also requires the shared canInteract flag, so globally disabled
-            // interaction hides the UI and blocks mining.
+            // interaction hides the UI and blocks mining. Mining stops once the asteroid is no
+            // longer the close one, as the key's release then goes elsewhere.
             isClose = _isClose && Interfaces.IInteractable.canInteract;
+            if (!isClose) isMining = false;
         }
 
         public string GetInteractText()
