@@ -106,6 +106,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ThrustStopsWhenTheBatteryCannotPayForIt()
+        {
+            Enter();
+            Play.Do("press Move 0 1");
+            Play.Wait(0.3f);
+            Ship.GetResourceData().ConsumeEnergy(Ship.GetResourceData().GetEnergyPercent() * 100 - 0.01f);
+            Play.Wait(0.1f);
+            var speed = Ship.GetMovementController().GetCurrentSpeed();
+            Play.Wait(1);
+            Assert.Equal(speed, Ship.GetMovementController().GetCurrentSpeed());
+        }
+
+        [Fact]
         public void FiringSpendsRoundsSlowsTheClipAndHitsAnEnemy()
         {
             Enter();

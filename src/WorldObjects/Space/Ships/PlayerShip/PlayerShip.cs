@@ -86,7 +86,8 @@ namespace WorldObjects.Space.Ships.PlayerShip
 
             // Thrust is applied only if the battery can pay for it. Cost per frame is |y| *
             // efficiency * deltaTime, so full thrust at efficiency 1 and 60 fps costs about 0.0167
-            // energy per frame. When the battery cannot pay, thrust keeps its previous value.
+            // energy per frame. When the battery cannot pay, thrust is zero.
+            thrust = 0;
             if (resourceData.ConsumeEnergy(Mathf.Abs(moveValue.y * resourceData.GetEngineEfficiency()) * Time.deltaTime))
             {
                 thrust = moveValue.y;
