@@ -99,6 +99,7 @@ namespace Game.Tests
 
             Play.Do("release Drift", "press Move 0 -1");
             Play.Wait(5);
+            Assert.Equal(1, Ship.GetComponent<Rigidbody2D>().linearVelocity.magnitude, 2);
             Play.Do("release Move");
             Play.Wait(0.1f);
             Assert.Equal("-1", Play.Text("Speed Value"));

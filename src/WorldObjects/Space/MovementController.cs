@@ -71,10 +71,16 @@ namespace WorldObjects.Space
                 currentSpeed = Vector3.Dot(rb.linearVelocity, GetHeadingVector()) > 0 ? currentSpeed : -currentSpeed;
             }
 
+            // Reverse speed is capped at backSpeed, e.g. -3 becomes -1, except while drifting.
+            if (!drift && currentSpeed < -backSpeed)
+            {
+                currentSpeed = -backSpeed;
+            }
+
             Vector2 velocityDirection = rb.linearVelocity.normalized;
 
-            // Drift keeps the current direction of travel, rescaled to currentSpeed, and returns
-            // before the reverse limit below.
+            // Drift keeps the current direction of travel, rescaled to currentSpeed, free of the
+            // reverse limit above.
             if (drift)
             {
                 rb.linearVelocity = velocityDirection * currentSpeed;
@@ -88,12 +94,6 @@ namespace WorldObjects.Space
             else
             {
                 rb.linearVelocity = GetHeadingVector() * currentSpeed;
-            }
-
-            // Reverse speed is capped at backSpeed, e.g. -3 becomes -1.
-            if (currentSpeed < -backSpeed)
-            {
-                currentSpeed = -backSpeed;
             }
 
 
