@@ -218,6 +218,13 @@ namespace Game.Tests
             Play.Wait(0.3f);
             Assert.Equal("Target Lock", Notice);
             Assert.True(Ship.GetMovementController().GetHeadingDegrees() > 5);
+
+            Enter();
+            Put("Asteroid 1", -2, 7);
+            Play.Find("Asteroid 2").tag = "Enemy";
+            Put("Asteroid 2", 3, 8);
+            Play.Wait(0.3f);
+            Assert.Equal(0, Ship.GetMovementController().GetHeadingDegrees());
         }
 
         [Fact]

@@ -164,6 +164,7 @@ namespace WorldObjects.Space.Ships.PlayerShip
                                 maxDotProduct = tempDot;
                                 minDist = dist;
                                 bestDirection = direction.normalized;
+                                validTag = CheckTargetTags(targetTags, temp[i].gameObject.tag);
                             }
                         }
                         else if (tempDot > maxDotProduct)
@@ -171,10 +172,8 @@ namespace WorldObjects.Space.Ships.PlayerShip
                             maxDotProduct = tempDot;
                             minDist = dist;
                             bestDirection = direction.normalized;
+                            validTag = CheckTargetTags(targetTags, temp[i].gameObject.tag);
                         }
-                        // validTag is overwritten by each in-cone contact, so only the last one
-                        // checked decides whether steering happens.
-                        validTag = CheckTargetTags(targetTags, temp[i].gameObject.tag);
       
                     }
                 }
