@@ -46,7 +46,7 @@ namespace Game.Tests
             int disabled = 0, enabled = 0;
             magazine.OnMagazineDisabled += () => disabled++;
             magazine.OnMagazineEnabled += () => enabled++;
-            Play.Wait(0.1f);
+            Play.Wait(0.5f);
 
             Assert.True(magazine.Fire());
             Assert.False(magazine.IsSlowed());
@@ -66,9 +66,8 @@ namespace Game.Tests
         public void RoundIsReadyOnlyAfterItsReloadTimeHasPassed()
         {
             Play.Fresh();
-            Play.Wait(0.1f);
             var round = new Round(0.5f);
-            round.SetReloadTime(0.5f);
+            Play.Wait(0.1f);
             Assert.True(round.Fire());
             Assert.Equal(0, round.ReloadPercent());
             Play.Wait(0.25f);

@@ -14,8 +14,8 @@ namespace WorldObjects.Space.Ships.PlayerShip.Magazine
         
         public Round(float reloadTime)
         {
-            // This reads the field's default of 1, not the constructor parameter, so a new round
-            // counts as fired one second ago and is ready once its reload time is 1 s or less.
+            // A new round counts as fired one reload time ago, so it starts fully loaded.
+            this.reloadTime = reloadTime;
             this.fireTime = Time.time - this.reloadTime;
         }
 
