@@ -44,13 +44,13 @@ namespace Effects
             // between blinks the renderer is off, so a new flash can overlap the old one.
             if (!spriteRenderer.enabled)
             {
-                // Two flashes of 0.5 seconds, with no pause between them, so the overlay stays lit
-                // for about a second.
+                // Two flashes of 0.5 seconds, each followed by 0.5 seconds with the overlay off.
                 for (var i = 0; i < flashCount; i++)
                 {
                     spriteRenderer.enabled = true;
                     yield return new WaitForSeconds(flashDuration);
                     spriteRenderer.enabled = false;
+                    yield return new WaitForSeconds(flashDuration);
                 }
             }
         }
