@@ -96,6 +96,10 @@ namespace Game.Tests
             Play.Wait(0.5f);
             Assert.NotEqual(heading, Play.Text("Heading"));
             Assert.Equal(travel, Ship.GetComponent<Rigidbody2D>().linearVelocity);
+            Play.Wait(0.4f);
+            Play.Do("press Move 0 1");
+            Play.Wait(0.1f);
+            Assert.True(Vector2.Dot(travel, Ship.GetComponent<Rigidbody2D>().linearVelocity) > 0);
 
             Play.Do("release Drift", "press Move 0 -1");
             Play.Wait(5);

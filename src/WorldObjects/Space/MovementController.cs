@@ -79,17 +79,17 @@ namespace WorldObjects.Space
 
             Vector2 velocityDirection = rb.linearVelocity.normalized;
 
-            // Drift keeps the current direction of travel, rescaled to currentSpeed, free of the
-            // reverse limit above.
+            // Drift keeps the current direction of travel, rescaled to the size of currentSpeed,
+            // free of the reverse limit above.
             if (drift)
             {
-                rb.linearVelocity = velocityDirection * currentSpeed;
+                rb.linearVelocity = velocityDirection * Mathf.Abs(currentSpeed);
                 return;
             }
             else if (Vector3.Dot(velocityDirection, GetHeadingVector()) < 0 && currentSpeed > 0)
             {
                 currentSpeed = -currentSpeed;
-                rb.linearVelocity = velocityDirection * currentSpeed;
+                rb.linearVelocity = velocityDirection * Mathf.Abs(currentSpeed);
             }
             else
             {
