@@ -96,13 +96,31 @@ namespace Game.Tests
             Play.Wait(0.5f);
             Assert.NotEqual(heading, Play.Text("Heading"));
             Assert.Equal(travel, Ship.GetComponent<Rigidbody2D>().linearVelocity);
+            Play.Wait(0.4f);
+            Play.Do("press Move 0 1");
+            Play.Wait(0.1f);
+            Assert.True(Vector2.Dot(travel, Ship.GetComponent<Rigidbody2D>().linearVelocity) > 0);
 
             Play.Do("release Drift", "press Move 0 -1");
             Play.Wait(5);
+            Assert.Equal(1, Ship.GetComponent<Rigidbody2D>().linearVelocity.magnitude, 2);
             Play.Do("release Move");
             Play.Wait(0.1f);
             Assert.Equal("-1", Play.Text("Speed Value"));
             Assert.Equal(1, Ship.GetComponent<Rigidbody2D>().linearVelocity.magnitude, 2);
+        }
+
+        [Fact]
+        public void ThrustStopsWhenTheBatteryCannotPayForIt()
+        {
+            Enter();
+            Play.Do("press Move 0 1");
+            Play.Wait(0.3f);
+            Ship.GetResourceData().ConsumeEnergy(Ship.GetResourceData().GetEnergyPercent() * 100 - 0.01f);
+            Play.Wait(0.1f);
+            var speed = Ship.GetMovementController().GetCurrentSpeed();
+            Play.Wait(1);
+            Assert.Equal(speed, Ship.GetMovementController().GetCurrentSpeed());
         }
 
         [Fact]
@@ -233,6 +251,13 @@ namespace Game.Tests
             Play.Wait(0.3f);
             Assert.Equal("Target Lock", Notice);
             Assert.True(Ship.GetMovementController().GetHeadingDegrees() > 5);
+
+            Enter();
+            Put("Asteroid 1", -2, 7);
+            Play.Find("Asteroid 2").tag = "Enemy";
+            Put("Asteroid 2", 3, 8);
+            Play.Wait(0.3f);
+            Assert.Equal(0, Ship.GetMovementController().GetHeadingDegrees());
         }
 
         [Fact]
@@ -240,6 +265,7 @@ namespace Game.Tests
         {
             Random.InitState(5);
             Enter();
+            Ship.GetMovementController().SetCurrentSpeed(0);
             Put("Asteroid 1", 0, 2.5f);
             Play.Wait(0.1f);
             Assert.Equal("Mine-E", Play.Text("Input Tip"));
@@ -258,6 +284,14 @@ namespace Game.Tests
             Assert.Equal((4, 1, 1), (inventory.GetItemCount(ItemType.ICE), inventory.GetItemCount(ItemType.METALS),
                 SpaceManager.instance.GetActiveSaveData().GetAsteroidsMined()));
             Assert.Equal("+4", Play.Text("Item Indicator 1 Increase"));
+
+            Put("Asteroid 2", Ship.transform.position.x, Ship.transform.position.y - 2.5f);
+            Play.Wait(0.1f);
+            Play.Do("press Interact", "press Move 0 1");
+            Play.Wait(1);
+            Play.Do("release Move", "release Interact");
+            Play.Wait(5);
+            Assert.True(Play.Find("Asteroid 2"));
         }
 
         [Fact]
