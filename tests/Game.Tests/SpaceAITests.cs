@@ -40,6 +40,8 @@ namespace Game.Tests
         {
             var player = Enter("Banneker");
             var striker = Play.Get<ShipAI>("Striker 1");
+            // The scene puts the strikers 60 apart, beyond the gather radius (50).
+            Put("Striker 2", -70, 125);
 
             Play.Wait(8);
             Assert.Equal(ShipAI.ShipState.CRUISING, striker.GetState());
@@ -62,6 +64,28 @@ namespace Game.Tests
             Play.Wait(2);
             Assert.Equal(ShipAI.ShipState.FLEEING, striker.GetState());
             Assert.True(Distance("Striker 1", "Player Ship") > gap + 5);
+
+            Put("Player Ship", 600, -600);
+            for (int i = 0; i < 250; i++)
+            {
+                Play.Wait(0.02f);
+                Assert.Equal(ShipAI.ShipState.CRUISING, striker.GetState());
+            }
+        }
+
+        [Fact]
+        public void FleetMembersSteerApartWhenTooCloseAndGatherOnlyWithinTheGatherRadius()
+        {
+            Enter("Banneker");
+            Put("Striker 1", -300, 300);
+            Put("Striker 2", -299.4f, 300);
+            Play.Wait(2);
+            Assert.True(Distance("Striker 1", "Striker 2") > 1);
+
+            Put("Striker 1", -300, 300);
+            Put("Striker 2", -300, 370);
+            Play.Wait(5);
+            Assert.True(Play.Find("Striker 1").transform.position.magnitude > 420);
         }
 
         [Fact]

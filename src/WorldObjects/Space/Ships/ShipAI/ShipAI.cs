@@ -31,7 +31,7 @@ namespace WorldObjects.Space.Ships.ShipAI
         protected Ship attacker, activeTarget;
 
         private bool inStopRange, targetAhead;
-        private bool targetDetected, threatDetected, fleetDetected;
+        private bool targetDetected, threatDetected, fleetDetected, fleetAvoiding, targetSeen;
         /// <summary>
         /// Health fraction below the flee threshold; with 100 max health and the default 0.5, a
         /// ship at 49 health counts as weak.
@@ -135,6 +135,10 @@ namespace WorldObjects.Space.Ships.ShipAI
             // Infinity means no fleet speed or threat distance has been seen yet this frame.
             float closestDistance = float.PositiveInfinity, slowestSpeed = float.PositiveInfinity;
             Vector2 fleetHeading = Vector2.zero, fleetPosition = Vector2.zero;
+            // The nearest threat is found again each frame, so one that has left range is dropped.
+            nearestThreat = null;
+            fleetAvoiding = false;
+            targetSeen = false;
 
             //loop through contacted game objects
             for (int i = 0; i < detectionCollider.GetContacts(contacts); i++)
@@ -155,18 +159,24 @@ namespace WorldObjects.Space.Ships.ShipAI
                     //check for fleet member
                     else if (CompareTag(s.tag))
                     {
-                        // Fleet members found beyond the gather radius still count here, but they
-                        // add nothing to the sums, so the averages below are pulled toward zero.
+                        // Only fleet members within the gather radius add to the sums, so only
+                        // they count toward the averages below.
                         detectionCount++;
-                        fleetCount++;
+                        if (Vector2.Distance(s.transform.position, shipController.transform.position) < controls.GetFleetGatherRadius())
+                        {
+                            fleetCount++;
+                        }
                         (slowestSpeed, fleetHeading, fleetPosition) = UpdateFleet(s, slowestSpeed, fleetHeading, fleetPosition);
                     }
                 }
             }
             //update contact flags
+            // An active target not in contact this frame has left detection range, so it is dropped.
+            if (!targetSeen)
+            {
+                activeTarget = null;
+            }
             targetDetected = activeTarget != null;
-            // nearestThreat is never cleared, so once a threat has been seen it stays set after it
-            // leaves range.
             threatDetected = nearestThreat != null;
             // Zero fleet members skips the division below, so there is no divide-by-zero.
             fleetDetected = fleetCount > 0;
@@ -211,6 +221,7 @@ namespace WorldObjects.Space.Ships.ShipAI
                         activeTarget = null;
                     }
                     else{
+                        targetSeen = true;
                         //update flags and target vector
                         activeTargetVector = deltaPosition.normalized;
                         // A positive dot product means the target lies in the front half-plane of
@@ -225,9 +236,10 @@ namespace WorldObjects.Space.Ships.ShipAI
                 //setting target
                 else if (activeTarget == null)
                 {
-                    // The first target seen is kept until it cloaks, rather than switching to the
-                    // nearest one.
+                    // The first target seen is kept until it cloaks or leaves range, rather than
+                    // switching to the nearest one.
                     activeTarget = targetShip;
+                    targetSeen = true;
                 }
 
                 //check closest threat
@@ -262,8 +274,10 @@ namespace WorldObjects.Space.Ships.ShipAI
                 {
                     Debug.DrawLine(shipController.transform.position, fleetShip.transform.position, Color.red);
                     // Repulsion grows as the gap shrinks: at a third of the avoid radius, the yaw
-                    // is 1.5 times the steer-away yaw. The last contact inside the radius wins.
+                    // is 1.5 times the steer-away yaw. The last contact inside the radius wins, and
+                    // UpdateFleetControls keeps it this frame.
                     fleetYaw = (-CalcYaw(dFleetPosition) * controls.GetFleetAvoidRadius() / dFleetPosition.magnitude)*0.5f;
+                    fleetAvoiding = true;
                 }
 
                 //get minimum speed
@@ -289,15 +303,17 @@ namespace WorldObjects.Space.Ships.ShipAI
             //if the desired direction is out of the swarm radius, set swarm direction
             if (dFleetPosition.magnitude > controls.GetFleetSwarmRadius())
             {
-                // Outside the swarm radius, steer toward the fleet centre at full thrust.
-                fleetYaw = CalcYaw(dFleetPosition);
+                // Outside the swarm radius, steer toward the fleet centre at full thrust, unless
+                // avoiding a member.
+                fleetYaw = fleetAvoiding ? fleetYaw : CalcYaw(dFleetPosition);
                 fleetThrust = 1;
             }
             //otherwise set fleet direction to avg fleet heading
             else
             {
-                // Inside the swarm radius, match the average heading of the fleet.
-                fleetYaw = CalcYaw(fleetHeading);
+                // Inside the swarm radius, match the average heading of the fleet, unless avoiding
+                // a member.
+                fleetYaw = fleetAvoiding ? fleetYaw : CalcYaw(fleetHeading);
                 //if moving faster than slowest boat in the fleet and not already turning, then slow down.
                 if (shipController.GetCurrentSpeed() > slowestSpeed && shipState == ShipState.CRUISING)
                 {
