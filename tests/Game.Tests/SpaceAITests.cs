@@ -156,7 +156,7 @@ namespace Game.Tests
             var player = Enter("Banneker", "Striker 1", "Striker 2");
             var sight = Play.Find("Sight");
             var laser = Play.Find("Laser");
-            Put("Sniper", 6, 15);
+            Put("Sniper", 6, -15);
             for (int i = 0; i < 500 && !sight.activeSelf; i++) Play.Wait(0.02f);
             Assert.False(laser.activeSelf);
             for (int i = 0; i < 200 && !laser.activeSelf; i++) Play.Wait(0.02f);

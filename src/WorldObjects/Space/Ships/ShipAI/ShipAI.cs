@@ -67,9 +67,8 @@ namespace WorldObjects.Space.Ships.ShipAI
             UpdateState();
             UpdateYaw();
             UpdateThrust();
-            // Cruising runs at half of the shipData speed; the cruise speed percent in the
-            // controls is not read here.
-            shipController.SetSpeed((shipState == ShipState.CRUISING) ? (shipData.GetSpeed() * 0.5f) : shipData.GetSpeed());
+            // Cruising runs at the cruise speed percent of the shipData speed.
+            shipController.SetSpeed((shipState == ShipState.CRUISING) ? (shipData.GetSpeed() * controls.GetCruiseSpeedPercent()) : shipData.GetSpeed());
         }
 
         /// <summary>
@@ -276,7 +275,7 @@ namespace WorldObjects.Space.Ships.ShipAI
                     // Repulsion grows as the gap shrinks: at a third of the avoid radius, the yaw
                     // is 1.5 times the steer-away yaw. The last contact inside the radius wins, and
                     // UpdateFleetControls keeps it this frame.
-                    fleetYaw = (-CalcYaw(dFleetPosition) * controls.GetFleetAvoidRadius() / dFleetPosition.magnitude)*0.5f;
+                    fleetYaw = (CalcYaw(dFleetPosition * -1) * controls.GetFleetAvoidRadius() / dFleetPosition.magnitude)*0.5f;
                     fleetAvoiding = true;
                 }
 
@@ -368,8 +367,8 @@ namespace WorldObjects.Space.Ships.ShipAI
             {
                 //start fleeing from towards the closest target
                 case ShipState.FLEEING:
-                    // Negating the yaw toward the threat turns the ship away from it.
-                    direction = -CalcYaw(threatVector);
+                    // Steering toward the opposite of the threat turns the ship away from it.
+                    direction = CalcYaw(threatVector * -1);
                     yaw = direction;
                     break;
                 //start attacking in direction of target with random walk about
@@ -425,14 +424,14 @@ namespace WorldObjects.Space.Ships.ShipAI
         /// <returns>A positive or negative yaw fraction.</returns>
         private float CalcYaw(Vector2 _targetVector)
         {
-            // Returns the sine of the signed angle, negated; the result is in [-1, 1] and is 0
-            // both dead ahead and dead astern.
-            return -Mathf.Sin(Vector2.SignedAngle(shipController.GetHeadingVector().normalized, _targetVector.normalized) * Mathf.PI / 180);
+            // Returns the sine of the signed angle, negated; the result is in [-1, 1], 0 dead ahead,
+            // and a full turn for anything in the rear half, dead astern included.
+            return -Mathf.Sin(Mathf.Clamp(Vector2.SignedAngle(shipController.GetHeadingVector().normalized, _targetVector.normalized), -90, 90) * Mathf.PI / 180);
         }
         private float CalcThrust()
         {
             // A hard turn or being inside the stop range reverses thrust, except while fleeing.
-            if (yaw > 0.75 || inStopRange)
+            if (Mathf.Abs(yaw) > 0.75 || inStopRange)
             {
                 if(shipState != ShipState.FLEEING)
                 {
