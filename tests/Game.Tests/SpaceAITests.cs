@@ -123,6 +123,8 @@ namespace Game.Tests
 
             var blast = bomb.transform.Find("Blast").GetComponent<CircleCollider2D>();
             var sprite = bomb.GetComponent<SpriteRenderer>();
+            // Far from every ship, the blast touches nothing at first.
+            bomb.transform.position = new Vector3(900, 900, 0);
             for (int i = 0; i < 300 && sprite.enabled; i++) Play.Wait(0.02f);
             Assert.InRange(blast.radius, 0.1f, 4);
             Put("Player Ship", bomb.transform.position.x + 3, bomb.transform.position.y);

@@ -114,10 +114,9 @@ namespace WorldObjects.Space.Ships.ShipAI.SpecialAI
                             target.Damage(ship.GetShipData().GetAttack(), Time.deltaTime);
                         }
                     }
-                    // The wait happens once per contact, so more overlapping targets slow the
-                    // blast growth.
-                    yield return new WaitForSeconds(blastTime*Time.deltaTime);
                 }
+                // The blast grows by one step each frame, with or without contacts.
+                yield return null;
             }
             Destroy(gameObject);
         }
