@@ -153,6 +153,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ShieldIsSolidOnceUpWhenItsFadeLandsOnItsAlpha()
+        {
+            Play.Fresh("Space");
+            var shielder = Play.Get<ShipAI>("Shielder");
+            Set(shielder, "shieldAlpha", 0.3f);
+            Play.Wait(1);
+            Assert.False(shielder.CanDamage());
+            Assert.True(Play.Find("Shield").GetComponent<Collider2D>().enabled);
+        }
+
+        [Fact]
         public void SniperSightsThenFiresALaserThatStopsAtAndDamagesItsTarget()
         {
             var player = Enter("Banneker", "Striker 1", "Striker 2");

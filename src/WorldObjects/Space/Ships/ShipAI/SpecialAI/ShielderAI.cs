@@ -44,9 +44,9 @@ namespace WorldObjects.Space.Ships.ShipAI.SpecialAI
             {
                 StartCoroutine(ShieldUp());
             }
-            // Strict > means the collider enables only if alpha overshoots shieldAlpha; steps of
-            // 0.05 usually do overshoot.
-            shield.GetComponent<Collider2D>().enabled = (shieldRenderer.material.color.a > shieldAlpha);
+            // The collider enables once alpha reaches shieldAlpha, whether the fade lands on it or
+            // overshoots it.
+            shield.GetComponent<Collider2D>().enabled = (shieldRenderer.material.color.a >= shieldAlpha);
         }
 
         protected override void Fire()
