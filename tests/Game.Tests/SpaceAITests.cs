@@ -97,6 +97,7 @@ namespace Game.Tests
             Assert.Equal(0.75f, player.GetHealthPercent(), 2);
 
             Put("Seeker", 500, 500);
+            Put("Player Ship", -200, 0);
             Play.Wait(0.1f);
             Assert.NotEmpty(Clones("Missile"));
             Play.Wait(8.5f);
