@@ -128,6 +128,8 @@ namespace Game.Tests
             bomb.transform.position = new Vector3(900, 900, 0);
             for (int i = 0; i < 300 && sprite.enabled; i++) Play.Wait(0.02f);
             Assert.InRange(blast.radius, 0.1f, 4);
+            Play.Wait(0.5f);
+            Assert.InRange(blast.radius, 2, 3.5f);
             Put("Player Ship", bomb.transform.position.x + 3, bomb.transform.position.y);
             Play.Wait(1);
             Assert.True(blast.radius >= 5);

@@ -88,6 +88,12 @@ namespace WorldObjects.Space.Ships.ShipAI.SpecialAI
 
         protected override IEnumerator Explode()
         {
+            // Destroy is called again each frame once the timer has run out, and while the bomb
+            // touches its target; the bomb only explodes the first time.
+            if (!shipController.enabled)
+            {
+                yield break;
+            }
             shipController.enabled = false;
             gameObject.GetComponent<Rigidbody2D>().linearVelocity = Vector2.zero;
             gameObject.GetComponent<Rigidbody2D>().angularVelocity = 0;
