@@ -40,6 +40,8 @@ namespace Game.Tests
         {
             var player = Enter("Banneker");
             var striker = Play.Get<ShipAI>("Striker 1");
+            // The scene puts the strikers 60 apart, beyond the gather radius (50).
+            Put("Striker 2", -70, 125);
 
             Play.Wait(8);
             Assert.Equal(ShipAI.ShipState.CRUISING, striker.GetState());
@@ -62,6 +64,28 @@ namespace Game.Tests
             Play.Wait(2);
             Assert.Equal(ShipAI.ShipState.FLEEING, striker.GetState());
             Assert.True(Distance("Striker 1", "Player Ship") > gap + 5);
+
+            Put("Player Ship", 600, -600);
+            for (int i = 0; i < 250; i++)
+            {
+                Play.Wait(0.02f);
+                Assert.Equal(ShipAI.ShipState.CRUISING, striker.GetState());
+            }
+        }
+
+        [Fact]
+        public void FleetMembersSteerApartWhenTooCloseAndGatherOnlyWithinTheGatherRadius()
+        {
+            Enter("Banneker");
+            Put("Striker 1", -300, 300);
+            Put("Striker 2", -299.4f, 300);
+            Play.Wait(2);
+            Assert.True(Distance("Striker 1", "Striker 2") > 1);
+
+            Put("Striker 1", -300, 300);
+            Put("Striker 2", -300, 370);
+            Play.Wait(5);
+            Assert.True(Play.Find("Striker 1").transform.position.magnitude > 420);
         }
 
         [Fact]
@@ -73,6 +97,7 @@ namespace Game.Tests
             Assert.Equal(0.75f, player.GetHealthPercent(), 2);
 
             Put("Seeker", 500, 500);
+            Put("Player Ship", -200, 0);
             Play.Wait(0.1f);
             Assert.NotEmpty(Clones("Missile"));
             Play.Wait(8.5f);
@@ -99,8 +124,12 @@ namespace Game.Tests
 
             var blast = bomb.transform.Find("Blast").GetComponent<CircleCollider2D>();
             var sprite = bomb.GetComponent<SpriteRenderer>();
+            // Far from every ship, the blast touches nothing at first.
+            bomb.transform.position = new Vector3(900, 900, 0);
             for (int i = 0; i < 300 && sprite.enabled; i++) Play.Wait(0.02f);
             Assert.InRange(blast.radius, 0.1f, 4);
+            Play.Wait(0.5f);
+            Assert.InRange(blast.radius, 2, 3.5f);
             Put("Player Ship", bomb.transform.position.x + 3, bomb.transform.position.y);
             Play.Wait(1);
             Assert.True(blast.radius >= 5);
@@ -127,12 +156,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ShieldIsSolidOnceUpWhenItsFadeLandsOnItsAlpha()
+        {
+            Play.Fresh("Space");
+            var shielder = Play.Get<ShipAI>("Shielder");
+            Set(shielder, "shieldAlpha", 0.3f);
+            Play.Wait(1);
+            Assert.False(shielder.CanDamage());
+            Assert.True(Play.Find("Shield").GetComponent<Collider2D>().enabled);
+        }
+
+        [Fact]
         public void SniperSightsThenFiresALaserThatStopsAtAndDamagesItsTarget()
         {
             var player = Enter("Banneker", "Striker 1", "Striker 2");
             var sight = Play.Find("Sight");
             var laser = Play.Find("Laser");
-            Put("Sniper", 6, 15);
+            Put("Sniper", 6, -15);
             for (int i = 0; i < 500 && !sight.activeSelf; i++) Play.Wait(0.02f);
             Assert.False(laser.activeSelf);
             for (int i = 0; i < 200 && !laser.activeSelf; i++) Play.Wait(0.02f);
