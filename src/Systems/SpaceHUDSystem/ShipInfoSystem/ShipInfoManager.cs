@@ -88,8 +88,8 @@ namespace Systems.SpaceHUDSystem.ShipInfoSystem
             {
                 if (!healthAlerted)
                 {
-                    var tempPercent = (int)(playerShip.GetHealthPercent() * 100);
-                    var notification = new Notification("Warning: ", $"Critical Hull Damage [Integrity: {tempPercent}%]", 3, 1);
+                    var healthPercent = (int)(playerShip.GetHealthPercent() * 100);
+                    var notification = new Notification("Warning: ", $"Critical Hull Damage [Integrity: {healthPercent}%]", 3, 1);
                     // Called without a null check, so it throws if nothing has subscribed. The
                     // flag is set only when the display accepts the alert, so a rejected alert is
                     // retried next frame.
@@ -112,11 +112,11 @@ namespace Systems.SpaceHUDSystem.ShipInfoSystem
             // entry into its band.
             if (resourceData.GetEnergyPercent() < BatteryDisplay.lowBattery)
             {
-                var tempPercent = (int)(resourceData.GetEnergyPercent() * 100);
+                var energyPercent = (int)(resourceData.GetEnergyPercent() * 100);
 
-                if (tempPercent < 5)
+                if (energyPercent < 5)
                 {
-                    var notification = new Notification("Warning: ", $"Critically Low Battery[{tempPercent}%] - Reduce Activity", 2, 1);
+                    var notification = new Notification("Warning: ", $"Critically Low Battery[{energyPercent}%] - Reduce Activity", 2, 1);
                     if (!lowBatteryAlerted)
                     {
                         if (InfoNotification(notification))
@@ -139,7 +139,7 @@ namespace Systems.SpaceHUDSystem.ShipInfoSystem
                     return;
                 }
 
-                var notificationLowBattery = new Notification("Warning: ", $"Low Battery: [{tempPercent}%]", 2, 1);
+                var notificationLowBattery = new Notification("Warning: ", $"Low Battery: [{energyPercent}%]", 2, 1);
                 if (InfoNotification(notificationLowBattery))
                 {
                     batteryAlerted = true;
@@ -174,21 +174,18 @@ namespace Systems.SpaceHUDSystem.ShipInfoSystem
         /// </summary>
         private void DispatchMagazineDisabled()
         {
-            var temp = new Notification("System Alert: ", "Weapon Systems Offline", 0, 1);
-            InfoNotification?.Invoke(temp);
+            InfoNotification?.Invoke(new Notification("System Alert: ", "Weapon Systems Offline", 0, 1));
             SpaceManager.instance.GetAudioManager().PlayClip(AudioID.SFX_AMMO_DEPLETED);
         }
         private void DispatchMagazineEnabled()
         {
-            var temp = new Notification("System Alert: ", "Weapon Systems Online", 3, 1);
-            InfoNotification?.Invoke(temp);
+            InfoNotification?.Invoke(new Notification("System Alert: ", "Weapon Systems Online", 3, 1));
         }
 
         private void DispatchAmmoDepleted()
         {
-            var temp = new Notification("System Alert: ", "Ammo Depleted", 0, 1);
             Debug.Log("Invoking Ammo Depletion Notification");
-            InfoNotification?.Invoke(temp);
+            InfoNotification?.Invoke(new Notification("System Alert: ", "Ammo Depleted", 0, 1));
             SpaceManager.instance.GetAudioManager().PlayClip(AudioID.SFX_AMMO_DEPLETED);
         }
     }
