@@ -176,7 +176,7 @@ namespace Systems.SaveSystem
         public void DeleteFromIndex(int removeIndex)
         {
             // Builds the same path shape as saveFilePath, but for any slot index.
-            string path = saveDirectoryPath + "/Save_Data" + removeIndex + ".json";
+            string path = saveDirectoryPath + SaveFilePrefix + removeIndex + FileExtension;
 
             if (!File.Exists(path))
             {

@@ -25,8 +25,8 @@ namespace Systems.SaveSystem.DataTypes
         /// </summary>
         public bool IsEmpty()
         {
-            string path = Application.persistentDataPath + "/Save_Files";
-            isEmpty = !System.IO.File.Exists(path + "/Save_Data" + index + ".json");
+            string path = Application.persistentDataPath + SaveManager.SaveDirectoryName;
+            isEmpty = !System.IO.File.Exists(path + SaveManager.SaveFilePrefix + index + SaveManager.FileExtension);
             return isEmpty;
         }
 
