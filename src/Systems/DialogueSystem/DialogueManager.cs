@@ -50,8 +50,7 @@ namespace Systems.DialogueSystem
 
         public void DispatchNPCDialogue(NPC _requester)
         {
-            Dialogue dialogue = _requester.GetDialogue();
-            DisplayDialogue(dialogue);
+            DisplayDialogue(_requester.GetDialogue());
         }
 
         public void DispatchOptionNPCDialogue(OptionNPC _requester)

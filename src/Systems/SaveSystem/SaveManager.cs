@@ -140,9 +140,7 @@ namespace Systems.SaveSystem
                 // An empty save file would leave activeSave as it was; the branch above makes a
                 // new one instead.
                 if(readAllText.Length == 0) return;
-                SaveData saveData = JsonUtility.FromJson<SaveData>(readAllText);
-
-                activeSave = saveData;
+                activeSave = JsonUtility.FromJson<SaveData>(readAllText);
             }
         }
 

@@ -24,8 +24,7 @@ namespace Systems.SaveSystem.DataTypes
             //Setup save slot data with appropriate index values
             for (int i = 0; i < saveFileCount; i++)
             {
-                SaveSlotData data = new SaveSlotData(i);
-                saveSlotData.Add(data);
+                saveSlotData.Add(new SaveSlotData(i));
             }
         }
 
