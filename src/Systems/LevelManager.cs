@@ -78,12 +78,12 @@ namespace Systems
         /// </summary>
         public List<string> GetLevelNames()
         {
-            var temp = new List<string>();
+            var levelNames = new List<string>();
             for (int i = 0; i < SceneManager.sceneCount; i++)
             {
-                temp.Add(SceneManager.GetSceneAt(i).name);
+                levelNames.Add(SceneManager.GetSceneAt(i).name);
             }
-            return temp;
+            return levelNames;
         }
 
         /// <summary>

@@ -63,11 +63,11 @@ namespace Systems.ItemSystem
         /// </summary>
         private IEnumerator DisplayStockDelay(Inventory oldInventory, SerializedDictionary<ItemType, int> increaseStock)
         {
-            foreach (KeyValuePair<ItemType, int> i in increaseStock)
+            foreach (KeyValuePair<ItemType, int> entry in increaseStock)
             {
                 // oldInventory is read while the coroutine runs, so its counts must still hold the
                 // old values for the pop-up to show the right starting amount.
-                Display(i.Key, oldInventory.GetItemCount(i.Key), i.Value);
+                Display(entry.Key, oldInventory.GetItemCount(entry.Key), entry.Value);
                 yield return new WaitForSeconds(0.25f);
             }
         }

@@ -89,9 +89,9 @@ namespace Systems.SpaceHUDSystem.RadarSystem
 
         void UpdateScreenText()
         {
-            int temp = (int)ship.GetMovementController().GetHeadingDegrees();
+            int heading = (int)ship.GetMovementController().GetHeadingDegrees();
             // Negative headings are wrapped into 0..359, so -90 shows as 270.
-            headingText.text = "HDG: " + (temp < 0 ? 360 + temp : temp) + "°";
+            headingText.text = "HDG: " + (heading < 0 ? 360 + heading : heading) + "°";
         }
 
         void RenderBlips()
