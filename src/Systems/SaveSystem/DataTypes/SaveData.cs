@@ -134,9 +134,9 @@ namespace Systems.SaveSystem.DataTypes
             playerResourceData = _resourceData;
         }
         
-        public void SetPlayerInventory(PlayerInventory _stock)
+        public void SetPlayerInventory(PlayerInventory _inventory)
         {
-            inventory = _stock;
+            inventory = _inventory;
         }
 
         public float GetMoney()
