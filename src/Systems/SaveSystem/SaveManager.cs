@@ -140,9 +140,7 @@ namespace Systems.SaveSystem
                 // An empty save file would leave activeSave as it was; the branch above makes a
                 // new one instead.
                 if(readAllText.Length == 0) return;
-                SaveData saveData = JsonUtility.FromJson<SaveData>(readAllText);
-
-                activeSave = saveData;
+                activeSave = JsonUtility.FromJson<SaveData>(readAllText);
             }
         }
 
@@ -176,7 +174,7 @@ namespace Systems.SaveSystem
         public void DeleteFromIndex(int removeIndex)
         {
             // Builds the same path shape as saveFilePath, but for any slot index.
-            string path = saveDirectoryPath + "/Save_Data" + removeIndex + ".json";
+            string path = saveDirectoryPath + SaveFilePrefix + removeIndex + FileExtension;
 
             if (!File.Exists(path))
             {
