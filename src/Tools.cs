@@ -51,14 +51,14 @@ public static class Tools
         angle = angle < 0 ? 360 + angle : angle;
         return angle;
     }
-    #endregion [DIRECTIONAL] (Region)
+    #endregion
 
 
     /// <summary>
     /// Round a value. (0 is round to nearest int, 1 is round to nearest decimal place, etc...)
     /// </summary> 
     public static float Round(float value, int decimals = 0)
-        => Mathf.Round(Mathf.Round(value * Mathf.Pow(10, decimals))) / Mathf.Pow(10, decimals);
+        => Mathf.Round(value * Mathf.Pow(10, decimals)) / Mathf.Pow(10, decimals);
     /// <summary>
     /// Use to change value to another range given (values represent starting and final ranges).
     /// </summary> 
