@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace WorldObjects.Space
 {
-using Systems.CoreSystem.GameManagers.SpaceManager;
+    using Systems.CoreSystem.GameManagers.SpaceManager;
     using Systems.LevelSystem;
     using Interfaces;
     using Systems;

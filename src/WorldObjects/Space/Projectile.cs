@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace WorldObjects.Space
 {
-using Ships;
+    using Ships;
     using Ships.ShipAI;
     using Interfaces;
 

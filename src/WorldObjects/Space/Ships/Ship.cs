@@ -4,7 +4,7 @@ using UnityEngine;
 namespace WorldObjects.Space.Ships
 {
     
-using Effects;
+    using Effects;
     using Interfaces;
 
     /// <summary>
