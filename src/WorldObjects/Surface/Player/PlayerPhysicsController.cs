@@ -131,32 +131,32 @@ namespace WorldObjects.Surface.Player
             RaycastHit2D hitLeft = Physics2D.Raycast(leftLedgeTop, Vector2.left, extent);
             bool groundLeft = hitLeft ? hitLeft.transform.CompareTag("Ground") : hitLeft;
             Debug.DrawRay(leftLedgeTop, Vector2.left * extent, groundLeft ? Color.green : Color.red);
-            RaycastHit2D hitLeftBottom = Physics2D.Raycast(topLeft, Vector2.left, extent);
+            RaycastHit2D hitLeftTop = Physics2D.Raycast(topLeft, Vector2.left, extent);
+            bool groundLeftTop = hitLeftTop ? hitLeftTop.transform.CompareTag("Ground") : hitLeftTop;
+            Debug.DrawRay(topLeft, Vector2.left * extent, groundLeftTop ? Color.green : Color.red);
+            RaycastHit2D hitLeftBottom = Physics2D.Raycast(bottomLeft, Vector2.left, extent);
             bool groundLeftBottom = hitLeftBottom ? hitLeftBottom.transform.CompareTag("Ground") : hitLeftBottom;
-            Debug.DrawRay(topLeft, Vector2.left * extent, groundLeftBottom ? Color.green : Color.red);
-            RaycastHit2D hitLeftCenter = Physics2D.Raycast(bottomLeft, Vector2.left, extent);
-            bool groundLeftCenter = hitLeftCenter ? hitLeftCenter.transform.CompareTag("Ground") : hitLeftCenter;
-            Debug.DrawRay(bottomLeft, Vector2.left * extent, groundLeftCenter ? Color.green : Color.red);
+            Debug.DrawRay(bottomLeft, Vector2.left * extent, groundLeftBottom ? Color.green : Color.red);
 
             RaycastHit2D hitRight = Physics2D.Raycast(rightLedgeTop, Vector2.right, extent);
             bool groundRight = hitRight ? hitRight.transform.CompareTag("Ground") : hitRight;
             Debug.DrawRay(rightLedgeTop, Vector2.right * extent, groundRight ? Color.green : Color.red);
-            RaycastHit2D hitRightBottom = Physics2D.Raycast(topRight, Vector2.right, extent);
+            RaycastHit2D hitRightTop = Physics2D.Raycast(topRight, Vector2.right, extent);
+            bool groundRightTop = hitRightTop ? hitRightTop.transform.CompareTag("Ground") : hitRightTop;
+            Debug.DrawRay(topRight, Vector2.right * extent, groundRightTop ? Color.green : Color.red);
+            RaycastHit2D hitRightBottom = Physics2D.Raycast(bottomRight, Vector2.right, extent);
             bool groundRightBottom = hitRightBottom ? hitRightBottom.transform.CompareTag("Ground") : hitRightBottom;
-            Debug.DrawRay(topRight, Vector2.right * extent, groundRightBottom ? Color.green : Color.red);
-            RaycastHit2D hitRightCenter = Physics2D.Raycast(bottomRight, Vector2.right, extent);
-            bool groundRightCenter = hitRightCenter ? hitRightCenter.transform.CompareTag("Ground") : hitRightCenter;
-            Debug.DrawRay(bottomRight, Vector2.right * extent, groundRightCenter ? Color.green : Color.red);
+            Debug.DrawRay(bottomRight, Vector2.right * extent, groundRightBottom ? Color.green : Color.red);
 
-            bool grounded_temp = grounded;
+            bool wasGrounded = grounded;
 
             // A corner probe alone counts as ground only when the side probe at that corner finds
             // no wall, so standing against a wall is not treated as grounded.
-            grounded = groundBottom || groundBottomLeft && !groundLeftCenter ||
-                groundBottomRight && !groundRightCenter || platformed;
+            grounded = groundBottom || groundBottomLeft && !groundLeftBottom ||
+                groundBottomRight && !groundRightBottom || platformed;
             if (!platformed)
                 elevating = false;
-            if (!grounded_temp && grounded)
+            if (!wasGrounded && grounded)
                 OnGround?.Invoke(currentSpeedY);
             if (grounded)
             {
@@ -165,22 +165,22 @@ namespace WorldObjects.Surface.Player
                 groundTime = Time.time;
                 if (!groundBottom)
                 {
-                    bool ledge_temp = ledge;
+                    bool wasOnLedge = ledge;
                     // The ledge flag is updated only when the centre probe misses. It is set when
                     // the remaining support lies behind the facing direction.
                     ledge = (groundBottomLeft && !facingLeft ||
                         groundBottomRight && facingLeft);
-                    if(!ledge_temp && ledge)
+                    if(!wasOnLedge && ledge)
                         OnLedge?.Invoke();
                 }
             } else
             {
-                bool grab_temp = grab;
-                // A grab needs the upper side probe to hit while the probe at the top corner
-                // misses, so the wall ends between the two heights.
-                grab = (groundLeft && !groundLeftBottom ||
-                    groundRight && !groundRightBottom);
-                if(!grab_temp && grab)
+                bool wasGrabbing = grab;
+                // A grab needs the side probe at ledge height to hit while the probe at the top
+                // corner misses, so the wall ends between the two heights.
+                grab = (groundLeft && !groundLeftTop ||
+                    groundRight && !groundRightTop);
+                if(!wasGrabbing && grab)
                 {
                     OnGrab?.Invoke();
                 }
@@ -293,9 +293,8 @@ namespace WorldObjects.Surface.Player
 
         public PlayerAnimator.AnimationFields GetAnimationFields()
         {
-            PlayerAnimator.AnimationFields fields = new PlayerAnimator.AnimationFields(
+            return new PlayerAnimator.AnimationFields(
                 grounded, ledge, grab, facingLeft, rb.linearVelocity);
-            return fields;
         }
 
         public void SetPlatform(bool value=true)
