@@ -131,7 +131,7 @@ namespace WorldObjects.Space.Ships.PlayerShip
         {
             hits.Clear();
             // Buffer of 200: GetContacts fills at most this many entries per frame.
-            var temp = new Collider2D[200];
+            var contacts = new Collider2D[200];
             // Both start at 0, so a bearing more than 90° from the heading (a negative dot) never
             // becomes best.
             float maxDotProduct = 0;
@@ -139,40 +139,40 @@ namespace WorldObjects.Space.Ships.PlayerShip
             Vector2 bestDirection = Vector2.zero;
             bool validTag = false;
             //check contacts in detection and gather them
-            for (int i = 0; i < detectionCollider.GetContacts(temp); i++)
+            for (int i = 0; i < detectionCollider.GetContacts(contacts); i++)
             {
-                if (temp[i].GetComponent<IDetectable>() != null && temp[i].GetComponent<IDetectable>().GetTag() != "Cloaked")
+                if (contacts[i].GetComponent<IDetectable>() != null && contacts[i].GetComponent<IDetectable>().GetTag() != "Cloaked")
                 {
-                    Vector2 direction = (Vector2)temp[i].gameObject.transform.position - (Vector2)shipController.transform.position;
+                    Vector2 direction = (Vector2)contacts[i].gameObject.transform.position - (Vector2)shipController.transform.position;
                     var dist = direction.magnitude;
                     var angle = Tools.Vector2ToDegree(direction);
 
                     if (hits.Count < ShipData.GetDetectionCount())
-                        hits = hits.Append(new Hit(dist, angle, temp[i].GetComponent<IDetectable>())).ToList();
+                        hits = hits.Append(new Hit(dist, angle, contacts[i].GetComponent<IDetectable>())).ToList();
 
 
-                    var tempDot = Vector3.Dot(shipController.GetHeadingVector(), direction.normalized);
+                    var dotProduct = Vector3.Dot(shipController.GetHeadingVector(), direction.normalized);
 
                     // With a 30° range the threshold is cos 30° ≈ 0.866, so only contacts within
                     // ±30° of the heading are candidates.
-                    if (tempDot > Mathf.Cos(autoAngularRange * Mathf.Deg2Rad))
+                    if (dotProduct > Mathf.Cos(autoAngularRange * Mathf.Deg2Rad))
                     {
-                        if (Mathf.Abs(tempDot - maxDotProduct) < 0.1f)
+                        if (Mathf.Abs(dotProduct - maxDotProduct) < 0.1f)
                         {
                             if(dist < minDist)
                             {
-                                maxDotProduct = tempDot;
+                                maxDotProduct = dotProduct;
                                 minDist = dist;
                                 bestDirection = direction.normalized;
-                                validTag = CheckTargetTags(targetTags, temp[i].gameObject.tag);
+                                validTag = CheckTargetTags(targetTags, contacts[i].gameObject.tag);
                             }
                         }
-                        else if (tempDot > maxDotProduct)
+                        else if (dotProduct > maxDotProduct)
                         {
-                            maxDotProduct = tempDot;
+                            maxDotProduct = dotProduct;
                             minDist = dist;
                             bestDirection = direction.normalized;
-                            validTag = CheckTargetTags(targetTags, temp[i].gameObject.tag);
+                            validTag = CheckTargetTags(targetTags, contacts[i].gameObject.tag);
                         }
       
                     }

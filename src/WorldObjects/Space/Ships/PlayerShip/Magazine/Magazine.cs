@@ -46,11 +46,11 @@ namespace WorldObjects.Space.Ships.PlayerShip.Magazine
             OnMagazineEnabled?.Invoke();
         }
 
-        private void SetRoundReloadTime(float _ReloadTime)
+        private void SetRoundReloadTime(float _reloadTime)
         {
             foreach (var round in rounds)
             {
-                round.SetReloadTime(_ReloadTime);
+                round.SetReloadTime(_reloadTime);
             }
         }
 
