@@ -136,9 +136,7 @@ namespace WorldObjects.Space.Ships.PlayerShip
                 projectileCount--;
                 return canConsume;
             }
-            var OnAmmoDepletedEvent = OnAmmoDepleted;
-            if (OnAmmoDepletedEvent == null) return canConsume;
-            OnAmmoDepletedEvent.Invoke();
+            OnAmmoDepleted?.Invoke();
             return canConsume;
         }
 
