@@ -207,8 +207,7 @@ namespace WorldObjects.Space.Ships.ShipAI
                 // Positions are measured from the controller's transform, which is not always the
                 // same as this object's transform.
                 Vector2 deltaPosition = targetShip.transform.position - shipController.transform.position;
-                // This value is a distance in world units, not a direction.
-                float direction = deltaPosition.magnitude;
+                float distance = deltaPosition.magnitude;
                 //check if already tracking target
                 if (targetShip == activeTarget)
                 {
@@ -228,8 +227,8 @@ namespace WorldObjects.Space.Ships.ShipAI
                         targetAhead = Vector3.Dot(shipController.GetHeadingVector(), deltaPosition) > 0;
                         // These range flags update only while the active target is in contact, so
                         // they keep stale values after it is lost.
-                        inStopRange = direction < controls.GetStopRange();
-                        inFireRange = direction < controls.GetFireRange();
+                        inStopRange = distance < controls.GetStopRange();
+                        inFireRange = distance < controls.GetFireRange();
                     }
                 }
                 //setting target
@@ -242,9 +241,9 @@ namespace WorldObjects.Space.Ships.ShipAI
                 }
 
                 //check closest threat
-                if (direction < closestDistance)
+                if (distance < closestDistance)
                 {
-                    closestDistance = direction;
+                    closestDistance = distance;
                     // The nearest target-tagged contact is what FLEEING steers away from.
                     nearestThreat = targetShip;
                     threatVector = deltaPosition;

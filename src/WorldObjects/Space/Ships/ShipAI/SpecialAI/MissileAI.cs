@@ -46,7 +46,7 @@ namespace WorldObjects.Space.Ships.ShipAI.SpecialAI
             targetTags = _targetTags;
             activeTarget = _target;
             // Init always resets the timer to 5 and overrides the serialized value.
-            timer = 5f;
+            timer = detonationTime;
             ship = origin;
         }
 
