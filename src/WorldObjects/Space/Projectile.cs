@@ -61,7 +61,7 @@ namespace WorldObjects.Space
             }
         }
 
-        public void Init(float _heading, float _speed, List<string> _targetTags, Ship origin)
+        public void Init(float _heading, float _speed, List<string> _targetTags, Ship _ship)
         {
             heading = _heading;
             // Added to the prefab's own speed rather than replacing it.
@@ -69,7 +69,7 @@ namespace WorldObjects.Space
             hasOriginated = true;
             targetTags = _targetTags;
             acceleration = 101;
-            ship = origin;
+            ship = _ship;
         }
     }
 }
