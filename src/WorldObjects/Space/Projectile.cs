@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace WorldObjects.Space
 {
-using Ships;
+    using Ships;
     using Ships.ShipAI;
     using Interfaces;
 
@@ -61,7 +61,7 @@ using Ships;
             }
         }
 
-        public void Init(float _heading, float _speed, List<string> _targetTags, Ship origin)
+        public void Init(float _heading, float _speed, List<string> _targetTags, Ship _ship)
         {
             heading = _heading;
             // Added to the prefab's own speed rather than replacing it.
@@ -69,7 +69,7 @@ using Ships;
             hasOriginated = true;
             targetTags = _targetTags;
             acceleration = 101;
-            ship = origin;
+            ship = _ship;
         }
     }
 }
