@@ -11,7 +11,7 @@ namespace Systems.ItemSystem
         /// Linear search, so the first entry with a matching type wins when there are duplicates.
         /// Returns null when none matches.
         /// </summary>
-        public ItemData GetItemData(ItemType type) //IMPORTANT: finds and returns ItemData that matches _type
+        public ItemData GetItemData(ItemType type) //IMPORTANT: finds and returns ItemData that matches type
         {
             foreach (ItemData itemData in itemData)
             {

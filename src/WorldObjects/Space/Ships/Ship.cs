@@ -142,10 +142,10 @@ namespace WorldObjects.Space.Ships
         public static bool CheckTargetTags(List<string> _targetTags, string _tag)
         {
             foreach (var tag in _targetTags)
-            if (_tag == tag)
-                return true;
+                if (_tag == tag)
+                    return true;
 
-        return false;
+            return false;
         }
 
         public void SetShipModifier(ShipModifier _shipModifier)
